@@ -1,0 +1,6 @@
+namespace Assets.Battle_Royale.Scripts.Battle
+{
+    public class EmptyBattleEventDispatcher : BattleEventsDispatcher
+    {
+    }
+}

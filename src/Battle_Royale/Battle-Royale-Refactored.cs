@@ -1,0 +1,651 @@
+namespace Battle_Royale
+{
+    using Assets.Battle_Royale.Scripts.Analytics;
+    using Assets.Battle_Royale.Scripts.Common.Item.Equipment;
+    using Photon;
+    using System;
+    using System.Collections.Generic;
+    using System.Text;
+    using UnityEngine;
+    using UnityEngine.Analytics;
+    using UnityEngine.Purchasing.MiniJSON;
+
+    public class Analytics : BaseObj, IAnalyticsService, IUserProfileAnalytics
+    {
+        List<IAnalyticsService> services = new List<IAnalyticsService>();
+
+        List<IUserProfileAnalytics> _userProfileAnalytics = new List<IUserProfileAnalytics>();
+        private const string PURCHASE_EVENT = "transaction";
+        private const string HARD_CURRENCY_EVENT = "hard_currency";
+        private const string RATE_US_EVENT = "rate_us";
+        private const string ADS_EVENT = "video_ads_watch";
+        private const string UPGRADE_EVENT = "upgrade_equip";
+        private const string BATTLE_START_EVENT = "player_battle_start";
+        private const string POP_UP_EVENT = "pop_up";
+        private const string ACHIEVEMENT_EVENT = "achievement";
+        private const string ITEM_MOVEMENT_EVENT = "item_movements";
+        private const string PLAYER_BATTLE_FINISH_EVENT = "player_battle_finish";
+        public const string BATTLE_PERFORMANCE_EVENT = "battle_performance";
+        private const string PROFILE_ID_PARAM = "profile_id";
+        private const string BATTLES_PARAM = "battles";
+        private const string REGISTRATION_DATA_PARAM = "reg_date";
+        private const string PAYER_PARAM = "payer";
+        private const string SCREEN_PARAM = "screen";
+        private const string PRICE_PARAM = "price";
+        private const string CURRENCY_PARAM = "currency";
+        private const string INAPP_PARAM = "inapp_id";
+        private const string ITEM_CHANGE_REASON_PARAM = "category";
+
+        public static class ItemChangeType
+        {
+            public const string Reward = "reward";
+            public const string InApp = "inApp";
+            public const string Ads = "ads";
+            public const string Buy = "buy";
+            public const string Upgrade = "upgrade";
+            public const string Use = "use";
+        }
+
+        public static class AdsPlacement
+        {
+            public const string BattleResult = "battle_result";
+            public const string BattleDoubleReward = "battle_double_reward";
+            public const string Shop = "shop";
+            public const string CashShop = "cash_shop";
+            public const string MoneyForAd = "money_for_ad";
+            public const string GetRadio = "get_radio";
+        }
+
+        public static class AdsResult
+        {
+            public const string Watched = "watched";
+            public const string Clicked = "clicked";
+            public const string Canceled = "canceled";
+        }
+
+        public static class AdsType
+        {
+            public const string Force = "forcibly";
+            public const string Reward = "reward";
+        }
+
+        public static class ItemMovementType
+        {
+            public const string Income = "income";
+            public const string Outcome = "outcome";
+        }
+
+        public static class PopupType
+        {
+            public const string Offer = "offer";
+        }
+
+        public static class PopupUserAction
+        {
+            public const string Buy = "buy";
+            public const string Close = "close";
+        }
+
+        #region IAnalyticsService
+
+        public void Init()
+        {
+        }
+
+        public void AddService(IAnalyticsService service)
+        {
+            services.Add(service);
+        }
+
+        public void AddUserProfileAnalytic(IUserProfileAnalytics userProfileAnalytic)
+        {
+            _userProfileAnalytics.Add(userProfileAnalytic);
+        }
+
+        public void Event(string eventName)
+        {
+            Event(eventName, new Dictionary<string, object>());
+        }
+
+        public void Event(string eventName, string eventParam)
+        {
+            Event(eventName, new Dictionary<string, object>() { { eventName, "" } });
+        }
+
+        public void Event(string eventName, Dictionary<string, object> parameters)
+        {
+            try
+            {
+                Debug.Log("<color=blue>ANALYTICS!</color> send event " + eventName + " params:  " + parameters.toJson());
+                foreach (var t in this.GetGlobalParameters())
+                {
+                    parameters.Add(t.Key, t.Value);
+                }
+                services.ForEach(a => a.Event(eventName, parameters));
+            }
+            catch (Exception e)
+            {
+                Debug.LogError("exception in sending event " + e.Message);
+            }
+        }
+
+        public void PlayerBattleFinish(int placeNumber, Dictionary<string, object> playerResults)
+        {
+            playerResults.Add("player_place", placeNumber);
+            Event(PLAYER_BATTLE_FINISH_EVENT, playerResults);
+        }
+
+        public void Purchase(string inappId, string currency, float price, string screen)
+        {
+            Event(PURCHASE_EVENT, new Dictionary<string, object>
+                {
+                    {INAPP_PARAM, inappId},
+                    {CURRENCY_PARAM, currency},
+                    {PRICE_PARAM, price},
+                    {SCREEN_PARAM, screen}
+                }
+            );
+        }
+
+        public void MoneyChanged(string changeReason, string itemCategory, string itemId, int difValue, string screen)
+        {
+            Event(HARD_CURRENCY_EVENT, new Dictionary<string, object>{
+                {ITEM_CHANGE_REASON_PARAM, changeReason},
+                {"type", itemCategory},
+                {"item_id", itemId},
+                {"screen", screen},
+                {"value", difValue}
+        });
+        }
+
+        public void RateUs(string reason, int rate)
+        {
+            Event(RATE_US_EVENT, new Dictionary<string, object>
+            {
+                {"show_reason", reason},
+                {"rate_result", rate}
+            });
+        }
+
+        public void Ads(string placement, string type, string result)
+        {
+            Event(ADS_EVENT, new Dictionary<string, object>
+            {
+                {"placement", placement},
+                {"type", type},
+                {"result", result}
+            });
+        }
+
+        public void Upgrade(string itemType, Assets.Battle_Royale.Scripts.Common.Item.ItemCategory itemCategory, int levelFromUpgrade, string screen)
+        {
+            Event(UPGRADE_EVENT, new Dictionary<string, object>
+            {
+                {"item_name", itemType},
+                {"item_level", levelFromUpgrade},
+                {"type", itemCategory.ToString()},
+                {"screen", screen},
+            });
+        }
+
+        public void BattleStart()
+        {
+            string emodjiName = Boot.Data.Game.GetEmodji(Boot.Data.Profile.emodji)?.name ?? "None";
+            string heroName = Boot.Data.Game.GetSkin(Boot.Data.Profile.skin)?.name ?? "None";
+            Event(BATTLE_START_EVENT, new Dictionary<string, object>
+            {
+                {"emotion_name", emodjiName},
+                {"hero_name", heroName},
+                {"control_set", Settings.Inst.Controller.Int},
+                {"quality_set", Settings.Inst.Quality.Int}
+            });
+        }
+
+        public void Popup(string showReason, string type, string windowId, string userAction)
+        {
+            Event(POP_UP_EVENT, new Dictionary<string, object>
+            {
+                {"show_reason", showReason},
+                {"type", type},
+                {"name", windowId},
+                {"action", userAction},
+            });
+        }
+
+        public void Achievement(AchievementType type, string achievementName)
+        {
+            Event(ACHIEVEMENT_EVENT, new Dictionary<string, object>
+            {
+                {"type", type.ToString()},
+                {"name", achievementName}
+            });
+        }
+
+        public void ItemMovement(string changeType, Assets.Battle_Royale.Scripts.Common.Item.ItemCategory category, string itemId, PurchaseType purchaseType, float currencyValue, string movementType, int itemCount)
+        {
+            var itemName = new StringBuilder();
+            itemName.Append(changeType).Append("/").Append(category.ToString()).Append("/").Append(itemId);
+            Event(ITEM_MOVEMENT_EVENT, new Dictionary<string, object>
+            {
+                {ITEM_CHANGE_REASON_PARAM, changeType},
+                {"type", category.ToString()},
+                {"item_id", itemName.ToString()},
+                {CURRENCY_PARAM, GetCurrencyType(purchaseType)},
+                {"value", currencyValue},
+                {"action", movementType},
+                {"item_count", itemCount}
+            });
+        }
+
+        public void Flush()
+        {
+            for (var i = 0; i < services.Count; i++)
+                services[i].Flush();
+        }
+
+        #endregion
+
+        #region IProfileAnalytics
+
+        public void SetupProfile(string profileId)
+        {
+            _userProfileAnalytics.ForEach(a => a.SetupProfile(profileId));
+        }
+
+        public void UpdateName(string nickname)
+        {
+            _userProfileAnalytics.ForEach(a => a.UpdateName(nickname));
+        }
+
+        public void UpdateBattleNumber(int battles)
+        {
+            _userProfileAnalytics.ForEach(a => a.UpdateBattleNumber(battles));
+        }
+
+        public void UpdateHardCurrency(int balance)
+        {
+            _userProfileAnalytics.ForEach(a => a.UpdateHardCurrency(balance));
+        }
+
+        public void SetRegDate(DateTime date)
+        {
+            _userProfileAnalytics.ForEach(a => a.SetRegDate(date));
+        }
+
+        public void SetPayer(bool payer)
+        {
+            _userProfileAnalytics.ForEach(a => a.SetPayer(payer));
+        }
+
+        #endregion
+
+        private Dictionary<string, object> GetGlobalParameters()
+        {
+            var json = new Dictionary<string, object>();
+            json.Add(PROFILE_ID_PARAM, Boot.PlayFabClient.PlayFabClientId);
+            json.Add(REGISTRATION_DATA_PARAM, Boot.PlayFabClient.PlayFabClientRegistrationDate.ToString());
+            json.Add(PAYER_PARAM, Boot.Data.Profile.payer);
+            json.Add(BATTLES_PARAM, Boot.Data.Profile.battles);
+            return json;
+        }
+
+        private string GetCurrencyType(PurchaseType type)
+        {
+            switch (type)
+            {
+                case PurchaseType.ADS:
+                    return "ads";
+                case PurchaseType.IAP:
+                    return "inapp";
+                case PurchaseType.InGameCurrency:
+                    return "hard";
+                case PurchaseType.Promo:
+                    return "promo";
+                case PurchaseType.Social:
+                    return "social";
+            }
+            return "none";
+        }
+    }
+
+
+    public class AppsFlyerAnalyticsService : BaseObj, IAnalyticsService
+    {
+        protected override void OnSpawn()
+        {
+            AppsFlyer.setAppsFlyerKey("APPSFLYER_DEV_KEY");
+            AppsFlyer.setAppID("APP_ID_PLACEHOLDER");
+            AppsFlyer.init("APPSFLYER_DEV_KEY");
+
+            //for getting the app didReceiveConversionData
+            AppsFlyer.loadConversionData("AppsFlyerTrackerCallbacks");
+            //on this event the Receipt Validation will be available
+            AppsFlyer.createValidateInAppListener("AppsFlyerTrackerCallbacks", "onInAppBillingSuccess", "onInAppBillingFailure");
+        }
+
+        public void Event(string eventName)
+        {
+            Event(eventName, string.Empty);
+        }
+
+        public void Event(string eventName, string eventParam)
+        {
+            AppsFlyer.trackEvent(eventName, eventParam);
+        }
+
+        public void Event(string eventName, Dictionary<string, object> parameters)
+        {
+            var p = new Dictionary<string, string>();
+            foreach (var keyValuePair in parameters)
+            {
+                p.Add(keyValuePair.Key, keyValuePair.Value.ToString());
+            }
+            AppsFlyer.trackRichEvent(eventName, p);
+        }
+
+        public void Flush()
+        {
+        }
+    }
+
+    public class UnityAnalyticsService : BaseObj, IAnalyticsService
+    {
+        public void Event(string eventName)
+        {
+            Event(eventName, string.Empty);
+        }
+
+        public void Event(string eventName, string eventParam)
+        {
+            if (string.IsNullOrEmpty(eventParam))
+                UnityEngine.Analytics.Analytics.CustomEvent(eventName);
+            else
+                UnityEngine.Analytics.Analytics.CustomEvent(eventName, new Dictionary<string, object> { { "param", eventParam } });
+        }
+
+        public void Event(string eventName, Dictionary<string, object> parameters)
+        {
+            UnityEngine.Analytics.Analytics.CustomEvent(eventName, parameters);
+        }
+
+        public void Flush()
+        {
+            UnityEngine.Analytics.Analytics.FlushEvents();
+        }
+    }
+
+
+    public static class AnimHash
+    {
+        public static readonly int Shoot_t = Animator.StringToHash("Shoot_t");
+        public static readonly int Speed_f = Animator.StringToHash("Speed_f");
+        public static readonly int Jump_b = Animator.StringToHash("Jump_b");
+        public static readonly int Crouch_b = Animator.StringToHash("Crouch_b");
+        public static readonly int Grounded = Animator.StringToHash("Grounded");
+        public static readonly int WeaponType_int = Animator.StringToHash("WeaponType_int");
+        public static readonly int MeleeType_int = Animator.StringToHash("MeleeType_int");
+        public static readonly int Shoot_b = Animator.StringToHash("Shoot_b");
+        public static readonly int FullAuto_b = Animator.StringToHash("FullAuto_b");
+        public static readonly int Reload_b = Animator.StringToHash("Reload_b");
+        public static readonly int Death_b = Animator.StringToHash("Death_b");
+        public static readonly int DeathType_int = Animator.StringToHash("DeathType_int");
+        public static readonly int Animation_int = Animator.StringToHash("Animation_int");
+        public static readonly int Body_Horivontal_f = Animator.StringToHash("Body_Horizontal_f");
+        public static readonly int Body_Vertical_f = Animator.StringToHash("Body_Vertical_f");
+        public static readonly int Head_Horivontal_f = Animator.StringToHash("Head_Horizontal_f");
+        public static readonly int Head_Vertical_f = Animator.StringToHash("Head_Vertical_f");
+
+        public static readonly int Lobby_action = Animator.StringToHash("Lobby_action");
+        public static readonly int HelicopterAction = Animator.StringToHash("HelicopterAction");
+        public static readonly int IdleAction = Animator.StringToHash("IdleAction");
+        public static readonly int IsParachuting = Animator.StringToHash("IsParachuting");
+    }
+
+
+    public class APC : BaseVehicle
+    {
+        public override bool IsShowReticle { get { return true; } }
+
+        [SerializeField]
+        private ParticleSystem _gunFire;
+
+        [SerializeField]
+        private Transform _turret;
+
+        [SerializeField]
+        private Transform _gun;
+
+        [SerializeField]
+        private AudioClip _clip;
+        [SerializeField]
+        private AudioSource _source;
+
+        [SerializeField]
+        private float _speedCoeff = 1f;
+
+        public override ICameraConfig GetConfig()
+        {
+            return Boot.CameraTankConfig;
+        }
+
+        public override Vector3 GunPosition { get { return _gun.position; } }
+        public override Vector3 GunForward { get { return _gun.forward; } }
+        public override bool CanShot { get { return true; } }
+        public override Vector3 TurretForward { get { return _turret.forward; } }
+
+        private void LateUpdate()
+        {
+            if (Character != null
+                && Character.ActiveVehicle != null
+                && Character.ActiveVehicle.ViewId == ViewId
+                && Boot.NetGame.SelfPlayer != null
+                && Boot.NetGame.SelfPlayer.Character == Character)
+            {
+                _turret.forward = Boot.CommonCamera.Forward;
+                Forward = Boot.CommonCamera.Forward;
+            }
+        }
+
+        public override void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
+        {
+            if (Character != null)
+            {
+                base.OnPhotonSerializeView(stream, info);
+
+                if (stream.isWriting)
+                {
+                    stream.SendNext(_turret.forward);
+                }
+                else
+                {
+                    _turret.forward = (Vector3)stream.ReceiveNext();
+                }
+            }
+        }
+
+        public override void SetWeapon()
+        {
+            Character.Weapon.SetWeapon("APC");
+        }
+
+        public override void DoFire()
+        {
+            _source.PlayOneShot(_clip);
+            _gunFire.Play();
+            photonView.RPC("DoFireRPC", PhotonTargets.Others);
+        }
+
+        [PunRPC]
+        private void DoFireRPC()
+        {
+            _gunFire.Play();
+        }
+    }
+
+    public class APCController : BaseVehicleController
+    {
+    }
+
+    public class BaseDrop : PhotonObj, IWorldItem
+    {
+        protected List<ItemData> data = new List<ItemData>();
+
+        public List<ItemData> Data
+        {
+            get
+            {
+                return data;
+            }
+        }
+
+        [SerializeField]
+        private ColliderTrigger _trigger;
+
+        protected override void OnPhotonDespawn()
+        {
+            _trigger.TriggerEnter -= OnTriggerEnterEvent;
+
+            _trigger.TriggerExit -= OnTriggerExitEvent;
+            _trigger.gameObject.SetActive(false);
+            data.Clear();
+        }
+
+        private Animation illuminatorAnimation;
+        private MapItemIlluminator mapItemIlluminator;
+        private void InitIlluminator()
+        {
+            illuminatorAnimation = gameObject.GetComponent<Animation>();
+            if (illuminatorAnimation == null)
+            {
+                illuminatorAnimation = gameObject.AddComponent<Animation>();
+            }
+            illuminatorAnimation.clip = Boot.Data.Game.illuminatorAnimation;
+            illuminatorAnimation.AddClip(illuminatorAnimation.clip, illuminatorAnimation.clip.name);
+            illuminatorAnimation.Play();
+
+            mapItemIlluminator = gameObject.GetComponent<MapItemIlluminator>();
+            if (mapItemIlluminator == null)
+                gameObject.AddComponent<MapItemIlluminator>();
+        }
+
+        protected override void OnPhotonSpawn()
+        {
+            _trigger.TriggerEnter += OnTriggerEnterEvent;
+
+            _trigger.TriggerExit += OnTriggerExitEvent;
+            _trigger.gameObject.SetActive(true);
+
+            photonView = GetComponent<PhotonView>();
+
+            data.Clear();
+            InitIlluminator();
+        }
+
+        public static void NetWorldItemDataBase(int[] raw, out bool empty)
+        {
+            empty = true;
+            var len = (raw.Length / 3);
+            for (var i = 0; i < len; i++)
+            {
+                var itemType = (ItemType)raw[i * 3 + 0];
+                var itemId = raw[i * 3 + 1];
+                var itemCount = raw[i * 3 + 2];
+
+                switch (itemType)
+                {
+                    case ItemType.Weapon:
+                        if (itemCount >= 0)
+                        {
+                            // if count <0 then we have info about drop place
+                            // there is no such thing as drop place
+                            // so we remove drop
+                            empty = false;
+                        }
+                        break;
+                    case ItemType.Medkit:
+                        if (itemId > 0)
+                        {
+                            empty = false;
+                        }
+                        break;
+                    case ItemType.Jacket:
+                        if (itemId > 0)
+                        {
+                            empty = false;
+                        }
+                        break;
+                    default:
+                        throw new Exception("Unsupported Item Type " + itemType);
+                }
+            }
+        }
+
+        public void NetWorldItemData(int[] raw)
+        {
+            var empty = (raw.Length == 0);
+            if (!empty)
+            {
+                NetWorldItemDataBase(raw, out empty);
+            }
+
+            if (empty)
+            {
+                PhotonNetwork.Destroy(photonView);
+                return;
+            }
+
+            photonView.RPC("RpcWorldItemData", PhotonTargets.AllBufferedViaServer, (object)raw);
+        }
+
+        [PunRPC]
+        public void RpcWorldItemData(int[] raw)
+        {
+            DataUtils.ParseRawItemsData(raw, data);
+        }
+
+        public int OwnerId
+        {
+            get
+            {
+                if (photonView != null)
+                {
+                    return photonView.ownerId;
+                }
+                return -1;
+            }
+        }
+        public int ViewId
+        {
+            get
+            {
+                if (photonView != null)
+                {
+                    return photonView.viewID;
+                }
+                return -1;
+            }
+        }
+
+        private void OnTriggerEnterEvent(object sender, EventArgsGeneric<Collider> e)
+        {
+            var character = e.SomeObject.GetComponent<Character>();
+            if (character == null)
+            {
+                return;
+            }
+            character.Pickup.StepOnWorldItem(this);
+            character.Pickup.UpdatePickup();
+        }
+
+        private void OnTriggerExitEvent(object sender, EventArgsGeneric<Collider> e)
+        {
+            var character = e.SomeObject.GetComponent<Character>();
+            if (character == null)
+            {
+                return;
+            }
+            character.Pickup.StepOutWorldItem(this);
+            character.Pickup.UpdatePickup();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+namespace Battle_Royale
+{
+    public class CharacterAutoAim : ICharacterAutoAim
+    {
+        public void UpdateAim()
+        {
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Object = System.Object;
+
+namespace Battle_Royale
+{
+
+	public static class IListEx
+	{
+		public static T RandomElement<T>(this IList<T> source)
+		{
+			var i = source.Count;
+			if (i == 0)
+			{
+				return default(T);
+			}
+
+			return source[UnityEngine.Random.Range(0, source.Count)];
+		}
+	}
+}

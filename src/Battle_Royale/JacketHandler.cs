@@ -1,0 +1,11 @@
+using UnityEngine;
+using Newtonsoft.Json;
+
+namespace Battle_Royale
+{
+    public class JacketHandler : IJacketHandler
+    {
+
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace Battle_Royale {
+using UnityEngine;
+using Photon;
+
+
+public class PlayerDrop : BaseDrop {
+}
+}

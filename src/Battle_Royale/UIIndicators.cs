@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Battle_Royale
+{
+    public class UIIndicators : BaseUI
+    {
+    }
+}
