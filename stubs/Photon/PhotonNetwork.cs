@@ -1,0 +1,288 @@
+// Stand-in for Photon PUN classic (the game's server): PhotonNetwork, one room on this machine with this client its master; answers on later frames with PUN's callbacks.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+using Object = UnityEngine.Object;
+
+public class NetworkingPeer
+{
+	internal readonly Dictionary<int, PhotonView> views = new Dictionary<int, PhotonView>();
+	public PhotonView GetPhotonView(int viewID) { PhotonView v; return views.TryGetValue(viewID, out v) && v != null ? v : null; }
+	public bool LocalCleanPhotonView(PhotonView view)
+	{
+		if (ReferenceEquals(view, null)) return false;
+		PhotonView listed;
+		if (!views.TryGetValue(view.viewID, out listed) || !ReferenceEquals(listed, view)) return false;
+		views.Remove(view.viewID);
+		return true;
+	}
+}
+
+public static class PhotonNetwork
+{
+	enum St { Off, Connecting, Master, Busy, Room }
+	const int MAX_VIEW_IDS = 1000;
+	static St st;
+	static bool offline;
+	static int gen, lastSubId, lastSceneSubId;
+	static readonly HashSet<int> manualIds = new HashSet<int>();
+	static readonly List<GameObject> instantiated = new List<GameObject>();
+
+	public static NetworkingPeer networkingPeer { get; private set; }
+	public static PhotonPlayer player { get; private set; }
+	public static Room room { get; private set; }
+	public static IPunPrefabPool PrefabPool { get; set; }
+	public static string gameVersion { get; set; }
+	public static bool autoJoinLobby { get; set; }
+	public static bool automaticallySyncScene { get; set; }
+	public static bool autoCleanUpPlayerObjects { get; set; }
+	public static bool isMessageQueueRunning { get; set; }
+	public static int sendRate { get; set; }
+	public static int sendRateOnSerialization { get; set; }
+
+	static PhotonNetwork() { ResetState(); EngineHost.OnReset += ResetState; }
+
+	static void ResetState()
+	{
+		gen++;
+		st = St.Off;
+		offline = insideLobby = false;
+		lastSubId = lastSceneSubId = 0;
+		manualIds.Clear();
+		instantiated.Clear();
+		networkingPeer = new NetworkingPeer();
+		player = new PhotonPlayer();
+		room = null;
+		PrefabPool = null;
+		gameVersion = null;
+		autoJoinLobby = automaticallySyncScene = false;
+		autoCleanUpPlayerObjects = isMessageQueueRunning = true;
+		sendRate = 20;
+		sendRateOnSerialization = 10;
+	}
+
+	public static bool connected => st >= St.Master;
+	public static bool connectedAndReady => st == St.Master || st == St.Room;
+	public static bool insideLobby { get; private set; }
+	public static bool inRoom => room != null;
+	public static bool isMasterClient => offline || room != null;
+	public static PhotonPlayer masterClient => isMasterClient ? player : null;
+	public static PhotonPlayer[] playerList => room != null ? new[] { player } : new PhotonPlayer[0];
+	public static PhotonPlayer[] otherPlayers => new PhotonPlayer[0];
+	public static string playerName { get => player.NickName; set => player.NickName = value; }
+	public static double time => Time.time;
+	public static int GetPing() => connected && !offline ? 1 : 0;
+
+	public static bool offlineMode
+	{
+		get => offline;
+		set
+		{
+			if (value == offline) return;
+			if (value && st != St.Off) { Debug.LogError("Can't start OFFLINE mode while connected!"); return; }
+			offline = value;
+			room = null;
+			player.ID = -1;
+			insideLobby = false;
+			st = value ? St.Master : St.Off;
+			if (value) Later(() => SendMonoMessage("OnConnectedToMaster"));
+		}
+	}
+
+	// Helpers of the stand-in: an answer on a later frame (dropped after a reset), and a callback sent to every active object.
+	internal static void Later(Action a) { int g = gen; EngineHost.Later(() => { if (g == gen) a(); }); }
+
+	internal static void SendMonoMessage(string method, object arg = null)
+	{
+		var seen = new HashSet<GameObject>();
+		foreach (var mb in Object.FindObjectsOfType<MonoBehaviour>())
+			if (mb && seen.Add(mb.gameObject))
+			{
+				if (arg == null) mb.gameObject.SendMessage(method, SendMessageOptions.DontRequireReceiver);
+				else mb.gameObject.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
+			}
+	}
+
+	public static bool ConnectUsingSettings(string gameVersion)
+	{
+		if (st != St.Off) { Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while in state 'Disconnected'. Current state: " + st); return false; }
+		PhotonNetwork.gameVersion = gameVersion;
+		offline = false;
+		st = St.Connecting;
+		Later(() => { SendMonoMessage("OnConnectedToPhoton"); OnMaster(); });
+		return true;
+	}
+	public static bool ConnectToRegion(CloudRegionCode region, string gameVersion) => ConnectUsingSettings(gameVersion);
+	public static bool ConnectToBestCloudServer(string gameVersion) => ConnectUsingSettings(gameVersion);
+
+	static void OnMaster()
+	{
+		st = St.Master;
+		if (!autoJoinLobby) { SendMonoMessage("OnConnectedToMaster"); return; }
+		insideLobby = true;
+		SendMonoMessage("OnJoinedLobby");
+	}
+
+	public static void Disconnect()
+	{
+		if (st == St.Off) return;
+		offline = false;
+		st = St.Busy;
+		Later(() =>
+		{
+			if (room != null) LeftRoom();
+			st = St.Off;
+			insideLobby = false;
+			SendMonoMessage("OnDisconnectedFromPhoton");
+		});
+	}
+
+	static bool Op(string what, Action done)
+	{
+		if (st != St.Master)
+		{
+			Debug.LogError(what + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
+			return false;
+		}
+		st = St.Busy;
+		Later(done);
+		return true;
+	}
+
+	public static bool JoinLobby() => JoinLobby(null);
+	public static bool JoinLobby(TypedLobby typedLobby) => Op("JoinLobby", () => { st = St.Master; insideLobby = true; SendMonoMessage("OnJoinedLobby"); });
+
+	public static bool CreateRoom(string roomName) => CreateRoom(roomName, null, null);
+	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) => Op("CreateRoom", () => Enter(roomName, roomOptions));
+	public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) => Op("JoinOrCreateRoom", () => Enter(roomName, roomOptions));
+	public static bool JoinRoom(string roomName)
+	{
+		if (offline) return Op("JoinRoom", () => Enter(roomName, null));
+		return Op("JoinRoom", () => Fail("OnPhotonJoinRoomFailed", 32758, "Game does not exist"));
+	}
+	public static bool JoinRandomRoom() => JoinRandomRoom(null, 0);
+	public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
+	{
+		if (offline) return Op("JoinRandomRoom", () => Enter("offline room", null));
+		return Op("JoinRandomRoom", () => Fail("OnPhotonRandomJoinFailed", 32760, "No match found"));
+	}
+
+	static void Fail(string callback, short code, string message)
+	{
+		st = St.Master;
+		SendMonoMessage(callback, new object[] { code, message });
+	}
+
+	static void Enter(string roomName, RoomOptions options)
+	{
+		room = new Room(roomName ?? Guid.NewGuid().ToString(), options);
+		player.ID = 1;
+		st = St.Room;
+		insideLobby = false;
+		SendMonoMessage("OnCreatedRoom");
+		SendMonoMessage("OnJoinedRoom");
+	}
+
+	public static bool LeaveRoom()
+	{
+		if (st != St.Room) { Debug.LogWarning("PhotonNetwork.room is null. You don't have to call LeaveRoom() when you're not in one. State: " + st); return false; }
+		st = St.Busy;
+		Later(() =>
+		{
+			LeftRoom();
+			if (offline) st = St.Master;
+			else Later(OnMaster);
+		});
+		return true;
+	}
+
+	static void LeftRoom()
+	{
+		if (autoCleanUpPlayerObjects)
+		{
+			foreach (var go in instantiated.ToArray()) if (go) RemoveInstantiated(go);
+			instantiated.Clear();
+			manualIds.Clear();
+			lastSubId = lastSceneSubId = 0;
+		}
+		room = null;
+		player.ID = -1;
+		SendMonoMessage("OnLeftRoom");
+	}
+
+	public static int AllocateViewID() { int id = Allocate(Math.Max(player.ID, 0)); manualIds.Add(id); return id; }
+	public static int AllocateSceneViewID()
+	{
+		if (!isMasterClient) { Debug.LogError("Only the Master Client can AllocateSceneViewID(). Check PhotonNetwork.isMasterClient!"); return -1; }
+		int id = Allocate(0);
+		manualIds.Add(id);
+		return id;
+	}
+	public static void UnAllocateViewID(int viewID) => manualIds.Remove(viewID);
+
+	static int Allocate(int ownerId)
+	{
+		for (int i = 1; i < MAX_VIEW_IDS; i++)
+		{
+			int sub = ownerId == 0 ? (lastSceneSubId = lastSceneSubId % (MAX_VIEW_IDS - 1) + 1) : (lastSubId = lastSubId % (MAX_VIEW_IDS - 1) + 1);
+			int id = ownerId * MAX_VIEW_IDS + sub;
+			if (!manualIds.Contains(id) && networkingPeer.GetPhotonView(id) == null) return id;
+		}
+		throw new Exception("AllocateViewID() failed. User " + ownerId + " is out of subIds, as all viewIDs are used.");
+	}
+
+	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group) => Instantiate(prefabName, position, rotation, group, null);
+	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data) => Spawn(prefabName, position, rotation, data, false);
+	public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
+	{
+		if (!isMasterClient) { Debug.LogError("Failed to InstantiateSceneObject prefab: " + prefabName + ". Client is not the MasterClient in this room."); return null; }
+		return Spawn(prefabName, position, rotation, data, true);
+	}
+
+	static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, object[] data, bool scene)
+	{
+		if (room == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. Current connectionStateDetailed: " + st); return null; }
+		GameObject go;
+		if (PrefabPool != null) go = PrefabPool.Instantiate(prefabName, position, rotation);
+		else
+		{
+			var prefab = Resources.Load<GameObject>(prefabName);
+			if (prefab == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder (and not in a subfolder)"); return null; }
+			go = Object.Instantiate(prefab, position, rotation);
+		}
+		if (go == null) return null;
+		var views = go.GetComponentsInChildren<PhotonView>(true);
+		if (views.Length == 0) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Prefab must have a PhotonView component."); return null; }
+		foreach (var v in views)
+		{
+			v.viewID = 0;
+			v.instantiationData = data;
+			v.isRuntimeInstantiated = true;
+			v.viewID = Allocate(scene ? 0 : player.ID);
+		}
+		instantiated.Add(go);
+		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(player, time, views[0]), SendMessageOptions.DontRequireReceiver);
+		return go;
+	}
+
+	public static void Destroy(PhotonView targetView) { if (targetView != null) Destroy(targetView.gameObject); else Debug.LogError("Destroy(targetPhotonView) failed, cause targetPhotonView is null."); }
+	public static void Destroy(GameObject targetGo)
+	{
+		if (targetGo == null) { Debug.LogError("Failed to 'network-remove' GameObject because it's null."); return; }
+		var views = targetGo.GetComponentsInChildren<PhotonView>(true);
+		if (views.Length == 0) { Debug.LogError("Failed to 'network-remove' GameObject because has no PhotonView components: " + targetGo); return; }
+		if (!views[0].isMine) { Debug.LogError("Failed to 'network-remove' GameObject. Client is neither owner nor masterClient taking over for owner who left: " + views[0]); return; }
+		if (!views[0].isRuntimeInstantiated) { Debug.LogError("Failed to 'network-remove' GameObject because it is missing a valid InstantiationId on view: " + views[0] + ". Not Destroying GameObject or PhotonViews!"); return; }
+		RemoveInstantiated(targetGo);
+	}
+
+	static void RemoveInstantiated(GameObject go)
+	{
+		instantiated.Remove(go);
+		var views = go.GetComponentsInChildren<PhotonView>(true);
+		foreach (var v in views) { networkingPeer.LocalCleanPhotonView(v); v.isRuntimeInstantiated = false; }
+		if (PrefabPool != null) { foreach (var v in views) v.viewID = 0; PrefabPool.Destroy(go); }
+		else Object.Destroy(go);
+	}
+}
