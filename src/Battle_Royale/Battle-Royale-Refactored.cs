@@ -1,7 +1,6 @@
 namespace Battle_Royale
 {
     using Assets.Battle_Royale.Scripts.Analytics;
-    using Assets.Battle_Royale.Scripts.Common.Item.Equipment;
     using Photon;
     using System;
     using System.Collections.Generic;

@@ -445,6 +445,8 @@ namespace Battle_Royale
             Create<PeriodicAdShower>();
 
             analytics = Create<Analytics>();
+            analytics.AddService(Create<UnityAnalyticsService>());
+            analytics.AddService(Create<AppsFlyerAnalyticsService>());
 
             // Other (Delayed Initialization)
 
@@ -464,7 +466,7 @@ namespace Battle_Royale
             _mapsConfig = Resources.Load<MapsConfig>("configs/MapsConfig");
             _mapsConfig.Initialize();
 
-            if (mainData.Profile.lang != Language.Notset)
+            if (mainData.Profile.lang != Localization.PseudoLanguage.Unknown)
             {
                 localization.InitLang(mainData.Profile.lang);
             }

@@ -6,10 +6,6 @@ using UnityEngine.AI;
 using UnityEngine.SocialPlatforms;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
-using Battle_Royale.Navigation;
-using Battle_Royale.Features;
-using Battle_Royale.Logs;
-using Battle_Royale.Utility.Math;
 
 namespace Battle_Royale
 {
@@ -291,7 +287,7 @@ namespace Battle_Royale
             
             _agent.SetDestination(_target.position);
             
-            if(_targetData.Type == TargetType.Char)
+            if(_targetData.Type == TargetType.Character)
             {
                 _agent.stoppingDistance = IsMelee ? 1.5f : _config.shootingCharMinDistance;
             }

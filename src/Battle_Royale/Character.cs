@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Battle_Royale.Scripts.Battle;
-using Assets.Battle_Royale.Scripts.GameContext;
 using Assets.Battle_Royale.Scripts.Player;
 using Assets.Battle_Royale.Scripts.UI.Battle;
 using UnityEngine;

@@ -2,6 +2,11 @@ using UnityEngine;
 
 namespace Battle_Royale
 {
+    public interface IBotUpdateCondition
+    {
+        bool IsUpdate();
+    }
+
     public class NullBotUpdateCondition : IBotUpdateCondition
     {
         public static IBotUpdateCondition Instance = new NullBotUpdateCondition();
@@ -26,7 +31,7 @@ namespace Battle_Royale
             if (!_player.HasCharacter)
                 return false;
 
-            if (_player.BotState == eBotState.None)
+            if (_player.BotState == BotState.Disabled)
                 return false;
 
             if(!PhotonNetwork.isMasterClient)

@@ -6,6 +6,18 @@ using UnityEngine;
 
 namespace Battle_Royale
 {
+    public interface ILeaderboardManager
+    {
+        event EventHandler PlayersStatistics;
+        void UpdatePlayerStatistics(int val, string statisticName);
+        void QueryPlayersStatisticsWins(int position);
+        void QueryPlayersStatisticsKills(int position);
+        List<LeaderboardData> GetDataWins();
+        LeaderboardData GetCurrentUserDataWins();
+        List<LeaderboardData> GetDataKills();
+        LeaderboardData GetCurrentUserDataKills();
+    }
+
     public class LeaderboardData
     {
         public string id = string.Empty;

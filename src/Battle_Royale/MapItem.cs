@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Security;
 using System.Collections.Generic;
 
 namespace Battle_Royale

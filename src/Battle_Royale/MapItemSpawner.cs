@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using ExitGames.Client.Photon;
-using Security;
 
 namespace Battle_Royale
 {

@@ -42,7 +42,7 @@ public class Player : BaseObj {
         playerBattleEventsDispatcher = new Assets.Battle_Royale.Scripts.Battle.EmptyBattleEventDispatcher();
     }
 
-    public virtual void HandleEvent(Assets.Battle_Royale.Scripts.Battle.BattleEvent battleEvent, object eventParam) {
+    public virtual void HandleEvent(Assets.Battle_Royale.Scripts.Battle.BattleEvent battleEvent, object eventParam = null) {
         playerBattleEventsDispatcher.HandleEvent(battleEvent, eventParam);
     }
 

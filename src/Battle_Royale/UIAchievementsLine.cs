@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common;
-using Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Common;
-using Extensions;
 using System;
 
 namespace Battle_Royale

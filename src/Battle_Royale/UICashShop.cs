@@ -1,4 +1,3 @@
-using Common.Inapps;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

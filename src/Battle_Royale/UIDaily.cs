@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Globalization;
-using Common;
 using UnityEngine.Assertions;
 
 namespace Battle_Royale

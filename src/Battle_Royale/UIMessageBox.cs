@@ -45,7 +45,7 @@ namespace Battle_Royale
             btnNoText.text = localization.Get("no");
         }
 
-        public void ShowQuestion(string caption, string msg, System.Action yesCallback, System.Action noCallback)
+        public void ShowQuestion(string caption, string msg, System.Action yesCallback, System.Action noCallback = null)
         {
             title.text = caption;
             message.text = msg;

@@ -174,6 +174,7 @@ namespace Battle_Royale
         protected UIStick stick;
         protected UIMain main;
         protected UISkins skins;
+        protected UISlots slots;
         protected UIEmodji emodjis;
         protected UIMenuMoney menuMoney;
         protected UIMenuBack menuBack;
@@ -262,6 +263,7 @@ namespace Battle_Royale
             shop = Boot.Create<UIShop>(this.transform);
             cashShop = Boot.Create<UICashShop>(this.transform);
             skins = Boot.Create<UISkins>(this.transform);
+            slots = Boot.Create<UISlots>(this.transform);
             emodjis= Boot.Create<UIEmodji>(transform);
             radioShop = Boot.Create<UIRadio>(this.transform);
             settings = Boot.Create<UISettings>(this.transform);
@@ -328,7 +330,7 @@ namespace Battle_Royale
                     Boot.AdsManager.ShowRewarded("get_radio", () =>
                     {
                         Boot.Data.AddRadios(1);
-                        Boot.Analytics.ItemMovement("buy", Item.ItemCategory.Radio, string.Empty, PurchaseType.ADS, 0, "income", 1);
+                        Boot.Analytics.ItemMovement("buy", Assets.Battle_Royale.Scripts.Common.Item.ItemCategory.Radio, string.Empty, PurchaseType.ADS, 0, "income", 1);
                         SetMenuMain();
                     }, () => { SetMenuMain(); });
                     return;
@@ -777,6 +779,7 @@ namespace Battle_Royale
             main.SetSkip(mainState == MainState.Menu && menuState == MenuState.Scene);
             shop.SetEnabled(mainState == MainState.Menu && menuState == MenuState.Shop);
             skins.SetEnabled(mainState == MainState.Menu && menuState == MenuState.Skins);
+            slots.SetEnabled(mainState == MainState.Menu && menuState == MenuState.Slots);
             emodjis.SetEnabled(mainState == MainState.Menu && menuState == MenuState.Emodji);
             menuMoney.SetEnabled(mainState == MainState.Menu && menuState!=MenuState.Scene);
             menuBack.SetEnabled(mainState == MainState.Menu && menuState != MenuState.Main && menuState != MenuState.Scene);

@@ -63,6 +63,7 @@ public static class PhotonNetwork
 	}
 
 	public static bool connected => st >= St.Master;
+	public static bool connecting => st == St.Connecting;
 	public static bool connectedAndReady => st == St.Master || st == St.Room;
 	public static bool insideLobby { get; private set; }
 	public static bool inRoom => room != null;
@@ -106,7 +107,7 @@ public static class PhotonNetwork
 
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
-		if (st != St.Off) { Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while in state 'Disconnected'. Current state: " + st); return false; }
+		if (st != St.Off) { Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while disconnected. State: " + st); return false; }
 		PhotonNetwork.gameVersion = gameVersion;
 		offline = false;
 		st = St.Connecting;
@@ -142,7 +143,7 @@ public static class PhotonNetwork
 	{
 		if (st != St.Master)
 		{
-			Debug.LogError(what + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
+			Debug.LogError(what + " failed. Client is not on Master Server or not ready. State: " + st);
 			return false;
 		}
 		st = St.Busy;
@@ -186,7 +187,7 @@ public static class PhotonNetwork
 
 	public static bool LeaveRoom()
 	{
-		if (st != St.Room) { Debug.LogWarning("PhotonNetwork.room is null. You don't have to call LeaveRoom() when you're not in one. State: " + st); return false; }
+		if (st != St.Room) { Debug.LogWarning("LeaveRoom() failed: not in a room. State: " + st); return false; }
 		st = St.Busy;
 		Later(() =>
 		{
@@ -214,7 +215,7 @@ public static class PhotonNetwork
 	public static int AllocateViewID() { int id = Allocate(Math.Max(player.ID, 0)); manualIds.Add(id); return id; }
 	public static int AllocateSceneViewID()
 	{
-		if (!isMasterClient) { Debug.LogError("Only the Master Client can AllocateSceneViewID(). Check PhotonNetwork.isMasterClient!"); return -1; }
+		if (!isMasterClient) { Debug.LogError("Only the Master Client can AllocateSceneViewID()."); return -1; }
 		int id = Allocate(0);
 		manualIds.Add(id);
 		return id;
@@ -236,24 +237,24 @@ public static class PhotonNetwork
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data) => Spawn(prefabName, position, rotation, data, false);
 	public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
 	{
-		if (!isMasterClient) { Debug.LogError("Failed to InstantiateSceneObject prefab: " + prefabName + ". Client is not the MasterClient in this room."); return null; }
+		if (!isMasterClient) { Debug.LogError("Failed to InstantiateSceneObject " + prefabName + ": not the MasterClient."); return null; }
 		return Spawn(prefabName, position, rotation, data, true);
 	}
 
 	static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, object[] data, bool scene)
 	{
-		if (room == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. Current connectionStateDetailed: " + st); return null; }
+		if (room == null) { Debug.LogError("Failed to Instantiate " + prefabName + ": client should be in a room."); return null; }
 		GameObject go;
 		if (PrefabPool != null) go = PrefabPool.Instantiate(prefabName, position, rotation);
 		else
 		{
 			var prefab = Resources.Load<GameObject>(prefabName);
-			if (prefab == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder (and not in a subfolder)"); return null; }
+			if (prefab == null) { Debug.LogError("Failed to Instantiate " + prefabName + ": no such prefab in Resources."); return null; }
 			go = Object.Instantiate(prefab, position, rotation);
 		}
 		if (go == null) return null;
 		var views = go.GetComponentsInChildren<PhotonView>(true);
-		if (views.Length == 0) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Prefab must have a PhotonView component."); return null; }
+		if (views.Length == 0) { Debug.LogError("Failed to Instantiate " + prefabName + ": it has no PhotonView."); return null; }
 		foreach (var v in views)
 		{
 			v.viewID = 0;
@@ -266,14 +267,11 @@ public static class PhotonNetwork
 		return go;
 	}
 
-	public static void Destroy(PhotonView targetView) { if (targetView != null) Destroy(targetView.gameObject); else Debug.LogError("Destroy(targetPhotonView) failed, cause targetPhotonView is null."); }
+	public static void Destroy(PhotonView targetView) => Destroy(targetView != null ? targetView.gameObject : null);
 	public static void Destroy(GameObject targetGo)
 	{
-		if (targetGo == null) { Debug.LogError("Failed to 'network-remove' GameObject because it's null."); return; }
-		var views = targetGo.GetComponentsInChildren<PhotonView>(true);
-		if (views.Length == 0) { Debug.LogError("Failed to 'network-remove' GameObject because has no PhotonView components: " + targetGo); return; }
-		if (!views[0].isMine) { Debug.LogError("Failed to 'network-remove' GameObject. Client is neither owner nor masterClient taking over for owner who left: " + views[0]); return; }
-		if (!views[0].isRuntimeInstantiated) { Debug.LogError("Failed to 'network-remove' GameObject because it is missing a valid InstantiationId on view: " + views[0] + ". Not Destroying GameObject or PhotonViews!"); return; }
+		var views = targetGo != null ? targetGo.GetComponentsInChildren<PhotonView>(true) : new PhotonView[0];
+		if (views.Length == 0 || !views[0].isMine || !views[0].isRuntimeInstantiated) { Debug.LogError("Failed to 'network-remove' " + targetGo + ": null, no PhotonView, not mine or not instantiated."); return; }
 		RemoveInstantiated(targetGo);
 	}
 

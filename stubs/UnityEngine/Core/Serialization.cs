@@ -84,6 +84,7 @@ namespace UnityEngine
 			foreach (var f in Fields(c.GetType()))
 			{
 				var ft = f.FieldType;
+				if (f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(ft)) f.SetValue(c, Blank(ft, 0));
 				if (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !IsBaseObj(ft))) continue;
 				if (f.GetValue(c) as Object) continue;
 				var go = new GameObject(f.Name, c.m_GameObject.m_Asset);
@@ -98,6 +99,19 @@ namespace UnityEngine
 				f.SetValue(c, comp);
 			}
 			return made;
+		}
+
+		// Unity never leaves a serialized string, list, array or [Serializable] class null.
+		static object Blank(Type t, int depth)
+		{
+			if (t == typeof(string)) return "";
+			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+			if (IsList(t)) return Activator.CreateInstance(t);
+			if (depth > 5 || t.IsValueType || !Copyable(t)) return null;
+			var o = Create(t);
+			foreach (var f in Fields(t))
+				if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, Blank(f.FieldType, depth + 1));
+			return o;
 		}
 
 		internal static Type FindType(string name)

@@ -5,12 +5,18 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 		public bool layerCullSpherical;
+		public float farClipPlane = 1000f;
 		public float[] layerCullDistances = new float[32];
+		float Focal => Screen.height * 0.5f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			var p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float f = Screen.height * 0.5f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			return new Vector3(Screen.width * 0.5f + p.x / p.z * f, Screen.height * 0.5f + p.y / p.z * f, p.z);
+			return new Vector3(Screen.width * 0.5f + p.x / p.z * Focal, Screen.height * 0.5f + p.y / p.z * Focal, p.z);
+		}
+		public Ray ViewportPointToRay(Vector3 p)
+		{
+			var d = new Vector3((p.x - 0.5f) * Screen.width / Focal, (p.y - 0.5f) * Screen.height / Focal, 1f);
+			return new Ray(transform.position, transform.rotation * d);
 		}
 	}
 

@@ -7,6 +7,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
+		internal int id;
 		protected Collider() { Physics.Track(this); }
 		public Rigidbody attachedRigidbody => gameObject ? GetComponentInParent<Rigidbody>() : null;
 		public Bounds bounds => WorldBounds();

@@ -35,7 +35,8 @@ namespace UnityEngine
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		static bool hooked;
 
-		internal static void Track(Collider c) { Hook(); colliders.Add(c); }
+		static int ids;
+		internal static void Track(Collider c) { Hook(); c.id = ++ids; colliders.Add(c); }
 		internal static void Track(Rigidbody r) { Hook(); bodies.Add(r); }
 		internal static void Hook()
 		{
@@ -51,10 +52,6 @@ namespace UnityEngine
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
 			SphereCast(origin, 0f, direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-			Raycast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-			Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
 
 		// A cast ignores colliders that already hold its start, as Unity's do.
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -92,13 +89,21 @@ namespace UnityEngine
 		{
 			colliders.RemoveAll(c => ReferenceEquals(c, null) || c.m_Destroyed);
 			bodies.RemoveAll(r => ReferenceEquals(r, null) || r.m_Destroyed);
-			foreach (var rb in bodies.ToArray()) Move(rb, dt);
-			Contacts();
+			var live = colliders.FindAll(c => c.Live);
+			var owner = live.ConvertAll(c => c.attachedRigidbody);
+			var solid = new List<Bounds>();
+			var own = new Dictionary<Rigidbody, List<Collider>>();
+			for (int i = 0; i < live.Count; i++)
+				if (live[i].isTrigger) continue;
+				else if (!owner[i]) solid.Add(live[i].bounds);
+				else if (own.TryGetValue(owner[i], out var l)) l.Add(live[i]); else own[owner[i]] = new List<Collider> { live[i] };
+			foreach (var rb in bodies.ToArray()) Move(rb, dt, own.TryGetValue(rb, out var l) ? l : null, solid);
+			Contacts(live, owner);
 		}
 
-		static void Move(Rigidbody rb, float dt)
+		static void Move(Rigidbody rb, float dt, List<Collider> own, List<Bounds> solid)
 		{
-			if (!rb || !rb.gameObject.activeInHierarchy || rb.isKinematic) { rb.accel = rb.deltaV = Vector3.zero; return; }
+			if (!rb.gameObject.activeInHierarchy || rb.isKinematic) { rb.accel = rb.deltaV = Vector3.zero; return; }
 			Vector3 v = rb.velocity + rb.deltaV + (rb.accel + (rb.useGravity ? gravity : Vector3.zero)) * dt;
 			v *= 1f / (1f + rb.drag * dt);
 			var k = rb.constraints;
@@ -106,29 +111,23 @@ namespace UnityEngine
 			if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
 			if ((k & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
 			rb.accel = rb.deltaV = Vector3.zero;
-			var own = colliders.FindAll(c => c.Live && !c.isTrigger && c.attachedRigidbody == rb);
+			rb.velocity = v;
 			var t = rb.transform;
-			if (own.Count == 0) { t.position += v * dt; rb.velocity = v; return; }
+			if (own == null) { t.position += v * dt; return; }
 			float before = Union(own).min.y;
 			t.position += v * dt;
 			// Rest on the highest static solid whose top the body's bottom went through (or that holds the body's middle above it).
 			Bounds mine = Union(own);
 			float top = float.NegativeInfinity;
-			foreach (var s in colliders)
-			{
-				if (!s.Live || s.isTrigger || s.attachedRigidbody) continue;
-				var b = s.bounds;
+			foreach (var b in solid)
 				if (b.max.y > top && b.max.y > mine.min.y && b.max.y <= Math.Max(before, mine.center.y) + 1E-3f
 					&& b.min.x < mine.max.x && b.max.x > mine.min.x && b.min.z < mine.max.z && b.max.z > mine.min.z) top = b.max.y;
-			}
-			if (top > float.NegativeInfinity) { t.position += new Vector3(0f, top - mine.min.y, 0f); if (v.y < 0f) v.y = 0f; }
-			rb.velocity = v;
+			if (top > float.NegativeInfinity) { t.position += new Vector3(0f, top - mine.min.y, 0f); if (v.y < 0f) rb.velocity = new Vector3(v.x, 0f, v.z); }
 		}
-		static Bounds Union(List<Collider> cs) { var u = cs[0].bounds; foreach (var c in cs) { u.Encapsulate(c.bounds.min); u.Encapsulate(c.bounds.max); } return u; }
+		static Bounds Union(List<Collider> cs) { var u = cs[0].bounds; foreach (var c in cs) { var b = c.bounds; u.Encapsulate(b.min); u.Encapsulate(b.max); } return u; }
 
-		static void Contacts()
+		static void Contacts(List<Collider> live, List<Rigidbody> owner)
 		{
-			var live = colliders.FindAll(c => c.Live);
 			var bounds = new Bounds[live.Count];
 			var order = new int[live.Count];
 			for (int i = 0; i < live.Count; i++) { bounds[i] = live[i].bounds; bounds[i].extents += Vector3.one * 0.01f; order[i] = i; } // Unity's contact offset
@@ -141,11 +140,11 @@ namespace UnityEngine
 				{
 					int b = order[j];
 					Collider ca = live[a], cb = live[b];
-					if (ca.gameObject == cb.gameObject || !bounds[a].Intersects(bounds[b])) continue;
+					Rigidbody ra = owner[a], rb = owner[b];
 					// As in Unity: a trigger pair needs a rigidbody, a collision pair a non-kinematic one; none within one body.
-					Rigidbody ra = ca.attachedRigidbody, rb = cb.attachedRigidbody;
-					if (ra == rb || (ca.isTrigger || cb.isTrigger ? !ra && !rb : !Dynamic(ra) && !Dynamic(rb))) continue;
-					var key = ca.GetHashCode() < cb.GetHashCode() ? (ca, cb) : (cb, ca);
+					if (ra == rb || !(ca.isTrigger || cb.isTrigger) && !Dynamic(ra) && !Dynamic(rb)) continue;
+					if (ca.gameObject == cb.gameObject || !bounds[a].Intersects(bounds[b])) continue;
+					var key = ca.id < cb.id ? (ca, cb) : (cb, ca);
 					now.Add(key);
 					if (!touching.Contains(key)) Send(key.Item1, key.Item2, true);
 				}

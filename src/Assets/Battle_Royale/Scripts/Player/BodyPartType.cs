@@ -1,0 +1,10 @@
+namespace Assets.Battle_Royale.Scripts.Player
+{
+    public enum BodyPartType
+    {
+        Body,
+        Head,
+        Hand,
+        Leg
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Battle_Royale.Scripts.UI.Battle
+{
+    public enum DamageNumberType
+    {
+        Unknown,
+        Armor,
+        Headshot,
+        Damage
+    }
+}

@@ -1,0 +1,10 @@
+namespace Battle_Royale
+{
+    public enum AnimMelee
+    {
+        Unknown,
+        Punch,
+        OneHanded,
+        TwoHanded
+    }
+}

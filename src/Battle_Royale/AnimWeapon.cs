@@ -1,0 +1,12 @@
+namespace Battle_Royale
+{
+    public enum AnimWeapon
+    {
+        NoWeapon,
+        Pistol,
+        Rifle,
+        Shotgun,
+        Sniper,
+        Melee
+    }
+}

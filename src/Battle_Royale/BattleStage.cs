@@ -1,0 +1,10 @@
+namespace Battle_Royale
+{
+    public enum BattleStage
+    {
+        Wait,
+        Heli,
+        Battle,
+        End
+    }
+}

@@ -1,0 +1,4 @@
+namespace Battle_Royale
+{
+    public delegate void CharHandler(Character character, int killer);
+}

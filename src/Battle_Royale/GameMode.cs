@@ -1,0 +1,9 @@
+namespace Battle_Royale
+{
+    public enum GameMode
+    {
+        PlayAlone,
+        Group,
+        Zombies
+    }
+}

@@ -1,0 +1,7 @@
+namespace Battle_Royale
+{
+    public interface ICharacterDeadHandler
+    {
+        void OnCharDeath(Character character, int killer);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Battle_Royale.Interfaces
+{
+    public interface IReticleScale
+    {
+        void Scale();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Battle_Royale
+{
+	[Serializable]
+	public class ProfileData : ProfilePlayfabJsonUtilitySerializable
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Battle_Royale
+{
+    [Serializable]
+    public class QualityParams
+    {
+        public float ViewDistance;
+        public int ResolutionDivider = 1;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Battle_Royale
+{
+    public enum ResourceCategory
+    {
+        WeaponSkinMaterial
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Battle_Royale
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public class ShowOnlyAttribute : Attribute
+    {
+    }
+}

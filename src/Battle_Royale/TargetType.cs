@@ -1,0 +1,8 @@
+namespace Battle_Royale
+{
+    public enum TargetType
+    {
+        Character,
+        Boss
+    }
+}

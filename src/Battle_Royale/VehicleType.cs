@@ -1,0 +1,10 @@
+namespace Battle_Royale
+{
+    public enum VehicleType
+    {
+        Baggy,
+        Apc,
+        Jeep,
+        Tank
+    }
+}

@@ -1,0 +1,11 @@
+namespace Battle_Royale
+{
+    public enum WeaponMode
+    {
+        Melee,
+        Firearm,
+        Tank,
+        APC,
+        JeepMachineGun
+    }
+}
