@@ -76,7 +76,7 @@ namespace Battle_Royale
                 return;
 
             state = State.Connecting;
-            Boot.UIRoot.SetBlack(true);
+            Boot.UIRoot.SetBlack();
             PhotonNetwork.playerName = Boot.Data.Profile.nick + "##" + Boot.PlayFabClient.PlayFabClientId;
 
             if (PhotonNetwork.connectedAndReady)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: AudioSource, keeping their state only (nothing is heard).
+// Stand-in for the Unity engine: AudioSource, keeping its state only (nothing is heard).
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour

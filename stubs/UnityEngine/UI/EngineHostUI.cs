@@ -62,7 +62,8 @@ namespace UnityEngine
 		}
 
 		// Active objects holding UI (Text, Button, Toggle, Slider, InputField, Image) and their parents, indented by depth:
-		// "[btnPlay]" a button, "[x] name" a toggle, "name <0.5>" a slider, "name [input: text]", "name: text" a text.
+		// "[btnPlay]" a button, "[x] name" a toggle, "name <0.5>" a slider, "name [input: text]", "name: text" a text,
+		// "name (sprite) <fill 0.5>" an image.
 		public static string Screen()
 		{
 			var sb = new StringBuilder();
@@ -85,13 +86,14 @@ namespace UnityEngine
 			string n = go.name, s = null;
 			if (go.GetComponent<Button>() is Button b) s = "[" + n + "]" + (b.enabled && b.IsInteractable() ? "" : " (disabled)");
 			else if (UiOn<Toggle>(go) is Toggle t) s = (t.isOn ? "[x] " : "[ ] ") + n;
-			else if (UiOn<Slider>(go) is Slider sl) s = n + " <" + sl.value + ">";
+			else if (UiOn<Slider>(go) is Slider sl) s = n + " <" + UiNum(sl.value) + ">";
 			else if (UiOn<InputField>(go) is InputField i) s = n + " [input: " + i.text + "]";
-			else if (UiOn<Image>(go) is Image im) s = im.sprite ? n + " (" + im.sprite.name + ")" : n;
+			else if (UiOn<Image>(go) is Image im) s = n + (im.sprite ? " (" + im.sprite.name + ")" : "") + (im.fillAmount < 1f ? " <fill " + UiNum(im.fillAmount) + ">" : "");
 			if (UiOn<Text>(go) is Text tx) s = (s ?? n) + ": " + tx.text?.Replace("\n", " / ");
 			return s;
 		}
 
+		static string UiNum(float f) => f.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
 		static T UiOn<T>(GameObject go) where T : Behaviour => go.GetComponents<T>().FirstOrDefault(c => c.enabled);
 
 		static T UiGet<T>(GameObject go) where T : Component
