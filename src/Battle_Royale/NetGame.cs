@@ -76,7 +76,7 @@ namespace Battle_Royale
                 return;
 
             state = State.Connecting;
-            Boot.UIRoot.SetBlack();
+            Boot.UIRoot.SetBlack(true);
             PhotonNetwork.playerName = Boot.Data.Profile.nick + "##" + Boot.PlayFabClient.PlayFabClientId;
 
             if (PhotonNetwork.connectedAndReady)
@@ -142,6 +142,7 @@ namespace Battle_Royale
 
             state = State.Match;
             resultSent = false;
+            Boot.UIRoot.BlackHideGints();
             players.Clear();
             otherPlayers.Clear();
             botsSpawned = 0;

@@ -93,6 +93,7 @@ namespace Battle_Royale
 		{
 			foreach (var item in GetComponentsInChildren<Selectable>(true))
 				item.gameObject.SetActive(item == btnSkip ? val : !val);
+			btnPlayText.gameObject.SetActive(!val);
 		}
 
 		public void SetLoad(bool val)

@@ -43,7 +43,7 @@ namespace Battle_Royale
 			Boot.Game.TryBuy(_data.Game.slotPrices[i], name, ItemCategory.None, () =>
 			{
 				_profile.AddSlot(i);
-				Slots[i - _data.Game.defaultSlots.Count].Unlock();
+				Slots[i].Unlock();
 			});
 		}
 	}

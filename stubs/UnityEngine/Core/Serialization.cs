@@ -141,6 +141,7 @@ namespace UnityEngine
 					try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
 					foreach (var t in types)
 					{
+						if (!typeof(Object).IsAssignableFrom(t)) continue;
 						if (!shortNames.TryGetValue(t.Name, out var l)) shortNames[t.Name] = l = new List<Type>();
 						l.Add(t);
 					}

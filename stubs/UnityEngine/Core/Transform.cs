@@ -91,9 +91,10 @@ namespace UnityEngine
 			bool was = go.activeInHierarchy;
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
+			int scene = root.m_GameObject.m_Scene;
 			Detach();
 			if (p != null) { m_Parent = p; p.m_Children.Add(this); }
-			else EngineHost.AddRoot(go);
+			else { EngineHost.AddRoot(go); if (!go.m_Asset) go.m_Scene = scene; }
 			if (worldPositionStays)
 			{
 				position = wp; rotation = wr;

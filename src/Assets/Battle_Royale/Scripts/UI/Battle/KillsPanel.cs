@@ -39,6 +39,9 @@ namespace Assets.Battle_Royale.Scripts.UI.Battle
 
         private static string Name(Player player)
         {
+            if (player.IsSelf)
+                return Boot.Localization.Get("you");
+
             string name = player.PlayerName ?? string.Empty;
             int index = name.IndexOf("##");
             return index >= 0 ? name.Substring(0, index) : name;
