@@ -258,7 +258,7 @@ namespace Battle_Royale
 
         public void OnCharDeath(Character character, int killer, bool isHeadshot)
         {
-            if (state != State.Match)
+            if (state != State.Match && state != State.Finished)
                 return;
 
             var victim = players.Find(p => p.Character == character);
@@ -379,9 +379,15 @@ namespace Battle_Royale
 
             state = State.Finished;
             Boot.Stager.SetEnd();
+            StartCoroutine(ShowResult(victory, victory ? 0 : Targets));
+        }
+
+        // Kills made in the same moment arrive later by RPC: the result waits for them
+        private IEnumerator ShowResult(bool victory, int targets)
+        {
+            yield return new WaitForSeconds(2f);
 
             int kills = selfPlayer.Kills;
-            int targets = victory ? 0 : Targets;
             int reward = Boot.GameModeHandler.GetReward(targets, AlliesCount + 1, kills);
             int place = targets + 1;
 
@@ -402,12 +408,6 @@ namespace Battle_Royale
             }
 
             OnBattleFinished(BattleFinishParams.BattleFinishReason.Normal, reward, place);
-            StartCoroutine(ShowResult(victory, reward, kills, place));
-        }
-
-        private IEnumerator ShowResult(bool victory, int reward, int kills, int place)
-        {
-            yield return new WaitForSeconds(2f);
 
             Boot.UIRoot.SetObserver();
             if (victory)

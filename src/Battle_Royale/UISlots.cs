@@ -29,6 +29,11 @@ namespace Battle_Royale
 				});
 		}
 
+		protected override void OnShow()
+		{
+			Slots.ForEachI((sl, i) => { if (_profile.HasSlot(i)) sl.Unlock(); });
+		}
+
 		public void InitLocalization()
 		{
 		}

@@ -29,6 +29,7 @@ namespace UnityEngine
 		public bool GetBool(int id) => parameters.TryGetValue(id, out var v) && v is bool b && b;
 		public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
 		public void SetInteger(int id, int value) => parameters[id] = value;
+		public int GetInteger(string name) => parameters.TryGetValue(StringToHash(name), out var v) && v is int i ? i : 0;
 		public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
 		public void SetFloat(int id, float value) => parameters[id] = value;
 		public void SetFloat(string name, float value, float dampTime, float deltaTime)

@@ -1,0 +1,202 @@
+using System;
+using System.Linq;
+using Battle_Royale;
+using UnityEngine;
+using Xunit;
+
+namespace BattleRoyale.Tests
+{
+	public class MatchTests : GameTest
+	{
+		static NetGame Net => Battle_Royale.Boot.NetGame;
+		static Character Self => Net.SelfPlayer.Character;
+		static UIRoot UI => Battle_Royale.Boot.UIRoot;
+		static Profile Profile => Battle_Royale.Boot.Data.Profile;
+		static Character[] Bots => Net.OtherPlayers.Select(p => p.Character).ToArray();
+
+		static void Until(Func<bool> done, float seconds)
+		{
+			for (float t = 0; t < seconds && !done(); t += 0.25f)
+				Wait(0.25f);
+			Assert.True(done(), EngineHost.Screen() + Log);
+		}
+
+		static void StartMatch(string mode = "_btnBattleGround")
+		{
+			Click("UIDaily/_bgClose");
+			Click("UIMain/btnPlay");
+			Click(mode);
+			Click("UIMain/btnSkip");
+		}
+
+		static void Land(string mode = "_btnBattleGround")
+		{
+			StartMatch(mode);
+			Until(() => Self != null && Self.Landed, 60);
+		}
+
+		static string Text(string name) => Find(name).GetComponent<UnityEngine.UI.Text>().text;
+
+		static void Leave(string screen)
+		{
+			Click(screen + "/btnLeave", 1);
+			Until(() => UI.GetMenuState == UIRoot.MenuState.Main && Battle_Royale.Boot.MapMenu != null, 5);
+			Assert.True(Shown("UIMain/btnPlay"));
+		}
+
+		[Fact]
+		public void SoloMatchWonAgainstBotsPaysRewardAndReturnsToLobby()
+		{
+			int money = Profile.money, battles = Profile.battles;
+			Land();
+			var bots = Bots;
+			Assert.InRange(bots.Length, 3, 5);
+			Assert.Equal(bots.Length.ToString(), Text("UIMatch/textTargets"));
+			foreach (var bot in bots)
+				bot.TakeDamage(Self, 1000);
+			Wait(3);
+			Assert.Equal(bots.Length.ToString(), Text("UIMatch/textVictims"));
+			int reward = 100 + 10 * bots.Length;
+			Assert.Equal(reward.ToString(), Text("UIVictory/textReward"));
+			Leave("UIVictory");
+			Assert.Equal(money + reward, Profile.money);
+			Assert.Equal(battles + 1, Profile.battles);
+			Assert.Empty(Net.Players);
+		}
+
+		[Fact]
+		public void HelicopterRideParachuteAndLanding()
+		{
+			StartMatch();
+			Until(() => UI.GetGameState == UIRoot.GameState.Chopper, 20);
+			Assert.True(Self.Boarded && !Self.Dropped);
+			var heli = Battle_Royale.Boot.Stager.Heli;
+			var p = Self.transform.position;
+			Until(() => Shown("UIBattle/btnParachute"), 5);
+			Assert.NotEqual(p, Self.transform.position);
+			Click("UIBattle/btnParachute", 1);
+			Assert.True(Self.Dropped);
+			Assert.Equal(UIRoot.GameState.Drop, UI.GetGameState);
+			Assert.True(Self.Skin.parachute.activeSelf);
+			float y = Self.transform.position.y;
+			Wait(1);
+			Assert.True(Self.transform.position.y < y - 1 && !Self.Landed);
+			Until(() => Self.Landed, 20);
+			Wait(1.5f);
+			Assert.Equal(UIRoot.GameState.Battle, UI.GetGameState);
+			Assert.False(Self.Skin.parachute.activeSelf);
+			Assert.InRange(Self.transform.position.y, -0.5f, 0.5f);
+			Assert.True(Shown("UIEquipment"));
+		}
+
+		[Fact]
+		public void ZoneShrinksAndHurtsOutside()
+		{
+			Battle_Royale.Boot.Starter.addBots = false;
+			Battle_Royale.Boot.Starter.minPlayers = 1;
+			Land();
+			var stage = Battle_Royale.Boot.Stager;
+			float radius = stage.ZRadius;
+			Assert.Equal("Zone shrinks in", Text("UIMatch/textMatch"));
+			Until(() => stage.ZRadius < radius - 10, 30);
+			Assert.Equal(100, Self.Health);
+			var c = stage.ZCenter;
+			Self.transform.position = new Vector3(c.x + stage.ZRadius + 20, 0, c.y);
+			Wait(3.1f);
+			Assert.InRange(Self.Health, 100 - 4 * stage.ZHealth, 100 - 2 * stage.ZHealth);
+		}
+
+		[Fact]
+		public void RadioCalledDropLands()
+		{
+			Land();
+			int radios = Profile.radios;
+			Assert.True(radios > 0);
+			Click("UIBattle/btnRadio", 0.1f);
+			Assert.Equal(radios - 1, Profile.radios);
+			var drop = UnityEngine.Object.FindObjectsOfType<RadioDrop>().Single(d => d.gameObject.activeInHierarchy && !(d is RandomRadioDrop));
+			Assert.True(drop.transform.position.y > Self.transform.position.y + 30);
+			Wait(9);
+			Assert.InRange(drop.transform.position.y, Self.transform.position.y - 1, Self.transform.position.y + 1);
+		}
+
+		[Fact]
+		public void BotsMoveSeeAndShootTillDefeat()
+		{
+			Battle_Royale.Boot.Starter.minPlayers = 2;
+			Battle_Royale.Boot.Starter.maxBots = 1;
+			Land();
+			var bot = Net.OtherPlayers.Single();
+			Until(() => bot.Character.Landed, 15);
+			var p0 = bot.Character.transform.position;
+			Wait(1);
+			Assert.NotEqual(p0, bot.Character.transform.position);
+			Until(() => bot.BotState == BotState.Attack, 40);
+			Until(() => Self.Health < 100, 20);
+			Assert.True(Battle_Royale.Boot.Stager.IsInZone(Self.transform.position));
+			Until(() => Shown("UIDefeat"), 60);
+			Assert.Equal("#" + (Net.Targets + 1), Text("UIDefeat/textPlace"));
+			Leave("UIDefeat");
+		}
+
+		[Fact]
+		public void PauseAndQuitBackToLobby()
+		{
+			int battles = Profile.battles;
+			StartMatch();
+			Until(() => UI.GetGameState == UIRoot.GameState.Wait, 10);
+			Click("UIPause/btnPause");
+			Assert.True(Shown("UIPause/btnUnpause"));
+			Click("UIPause/btnQuit");
+			Click("UIMessageBox/btnYes", 1);
+			Until(() => UI.GetMenuState == UIRoot.MenuState.Main && Battle_Royale.Boot.MapMenu != null, 5);
+			Assert.True(Shown("UIMain/btnPlay"));
+			Assert.False(Shown("UIPause/btnPause"));
+			Assert.Empty(Net.Players);
+			Assert.Equal(battles, Profile.battles);
+		}
+
+		[Fact]
+		public void SquadHasTwoTeamsAndRefusesFriendlyDamage()
+		{
+			Land("_btnSquad");
+			var groups = Net.Players.GroupBy(p => p.Character.GroupID).ToArray();
+			Assert.Equal(2, groups.Length);
+			Assert.InRange(Math.Abs(groups[0].Count() - groups[1].Count()), 0, 1);
+			var ally = Bots.First(b => b.GroupID == Self.GroupID);
+			var enemy = Bots.First(b => b.GroupID != Self.GroupID);
+			Self.TakeDamage(ally, 30);
+			Assert.Equal(100, Self.Health);
+			Self.TakeDamage(enemy, 30);
+			Assert.Equal(70, Self.Health);
+		}
+
+		[Fact]
+		public void ZombiesKilledHumanRisesAsZombie()
+		{
+			Land("_btnZombies");
+			var zombie = Bots.FirstOrDefault(b => b.IsZombi) ?? (Self.IsZombi ? Self : null);
+			Assert.NotNull(zombie);
+			var human = zombie == Self ? Bots.First(b => !b.IsZombi) : Self;
+			human.TakeDamage(zombie, 1000);
+			Wait(1);
+			Assert.True(human.IsZombi && human.NotDead);
+			Assert.Equal(zombie.GroupID, human.GroupID);
+		}
+
+		[Fact]
+		public void RewardsByPlaceAndKillsPerMode()
+		{
+			var solo = new GameModeHandlerPlayAlone();
+			Assert.Equal(120, solo.GetReward(0, 1, 2));
+			Assert.Equal(35, solo.GetReward(3, 1, 0));
+			Assert.Equal(10, solo.GetReward(99, 1, 0));
+			var squad = new GameModeHandlerGroup();
+			Assert.Equal(85, squad.GetReward(0, 2, 1));
+			Assert.Equal(41, squad.GetReward(2, 2, 0));
+			var zombies = new GameModeHandlerZombies();
+			Assert.Equal(110, zombies.GetReward(0, 1, 1));
+			Assert.Equal(10, zombies.GetReward(20, 1, 0));
+		}
+	}
+}
