@@ -140,11 +140,11 @@ namespace BattleRoyale.Tests
 			Click("UIMain/btnShop");
 			Click("UIShop/btnSkins");
 			Click("UISkins/_shop/btnNext");
-			Assert.Equal("Ranger|500", Texts("UISkins/_shop"));
+			Assert.Equal("Ranger|100", Texts("UISkins/_shop"));
 			Assert.StartsWith("Ranger", LobbySkin());
 			Click("UISkins/_shop/btnBuy");
 			Click("UIMessageConfirmBuy/btnYes");
-			Assert.Equal(500, Data.Profile.money);
+			Assert.Equal(900, Data.Profile.money);
 			Assert.True(Data.Profile.HasSkin(1));
 			Click("UIMenuBack/btnBack");
 			Assert.Equal(1, Data.Profile.skin);
