@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -23,13 +24,19 @@ namespace BattleRoyale.Tests
 			Boot();
 		}
 
+		// A new run of the program: the game's statics start empty again, as in a new process.
 		protected void Boot()
 		{
+			Forget(typeof(Battle_Royale.Boot), "_starter");
+			Forget(typeof(Battle_Royale.Settings), "instance");
+			Forget(typeof(Battle_Royale.Purchaser), "m_StoreController");
 			Console.SetError(Log);
 			EngineHost.Reset(DataPath);
 			SceneManager.LoadScene("Start");
 			Wait(3f);
 		}
+
+		static void Forget(Type type, string field) => type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
 		protected static void Wait(float seconds) => EngineHost.Run(seconds);
 

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Battle_Royale;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -21,14 +20,6 @@ namespace BattleRoyale.Tests
 
 		string StorePath => Path.Combine(DataPath, "playfab.json");
 		JObject Store() => JObject.Parse(File.ReadAllText(StorePath));
-
-		// Purchaser keeps its store in a static field that outlives the engine's reset: the store would still answer
-		// the first test's Purchaser (and its profile). Start afresh as a new process would.
-		void RebootWithNewStore()
-		{
-			typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Boot();
-		}
 
 		void Buy(string button)
 		{
@@ -174,7 +165,6 @@ namespace BattleRoyale.Tests
 		[Fact]
 		public void InAppPurchaseAnsweredUnpaidGrantsNothing()
 		{
-			RebootWithNewStore();
 			Click("UIMenuMoney/_buttonOpenShop");
 			Click("_panel/cash_small");
 			Assert.Equal(100, Profile.money);
@@ -184,7 +174,6 @@ namespace BattleRoyale.Tests
 		[Fact]
 		public void ApprovedInAppPurchaseGrantsRewardsAndSwitchesAdsOff()
 		{
-			RebootWithNewStore();
 			UnityPurchasing.ApproveNextPurchaseForTest();
 			Click("UIMenuMoney/_buttonOpenShop");
 			Click("_panel/cash_small");

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Battle_Royale;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -13,15 +12,6 @@ namespace BattleRoyale.Tests
 	public class MenuTests : GameTest
 	{
 		static Data Data => Battle_Royale.Boot.Data;
-
-		// A new process: the settings singleton is read again from PlayerPrefs.
-		void Restart()
-		{
-			ForgetSettings();
-			Boot();
-		}
-
-		static void ForgetSettings() => typeof(Settings).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
 		static string Texts(string path) => string.Join("|", Find(path).GetComponentsInChildren<Text>().Select(t => t.text));
 
@@ -64,7 +54,7 @@ namespace BattleRoyale.Tests
 			EngineHost.SetSlider(Find("UISettings/sliderSens"), 0.7f);
 			Click("UISettings/btnClassic");
 			Click("UISettings/btnLQ");
-			Restart();
+			Boot();
 			Click("UIMain/btnSettings");
 			Assert.Equal(0.7f, Get<Slider>("UISettings/sliderSens").value, 3);
 			Assert.Equal(0.7f, Settings.Inst.Sensitivity.Float, 3);
@@ -73,7 +63,6 @@ namespace BattleRoyale.Tests
 			Assert.False(Get<Button>("UISettings/btnLQ").interactable);
 			Assert.True(Get<Button>("UISettings/btnHQ").interactable);
 			Assert.Equal(0, Settings.Inst.Quality.Int);
-			ForgetSettings();
 		}
 
 		[Fact]
@@ -86,7 +75,7 @@ namespace BattleRoyale.Tests
 			Assert.Equal("Играть", Get<Text>("UIMain/btnPlayText").text);
 			Click("UIMain/btnAchievements");
 			Assert.Equal("Убей 10 врагов", Get<Text>("UIAchievementMenu/Kills/_achievementTitle").text);
-			Restart();
+			Boot();
 			Click("UIMain/btnShop");
 			Assert.Equal("Скины", Get<Text>("UIShop/btnSkinsText").text);
 		}
@@ -98,7 +87,7 @@ namespace BattleRoyale.Tests
 			Assert.True(lobby.SoundTrack.enabled);
 			EngineHost.SetToggle(Find("UIMain/music"), false);
 			Assert.False(lobby.SoundTrack.enabled);
-			Restart();
+			Boot();
 			Assert.False(Get<Toggle>("UIMain/music").isOn);
 			Assert.False(((MapLobby)Battle_Royale.Boot.Map).SoundTrack.enabled);
 			EngineHost.SetToggle(Find("UIMain/music"), true);
@@ -212,7 +201,7 @@ namespace BattleRoyale.Tests
 			Click("UISlots/Shotguns/BuyButton");
 			Click("UIMessageConfirmBuy/btnYes");
 			Assert.False(Shown("UISlots/Shotguns/LockLayer"));
-			Restart();
+			Boot();
 			Click("UIMain/btnShop");
 			Click("UIShop/btnSlots");
 			Assert.False(Shown("UISlots/Shotguns/LockLayer"));
