@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Assets.Battle_Royale.Scripts.Player;
 using Battle_Royale;
 using UnityEngine;
 using Xunit;
@@ -68,12 +69,12 @@ namespace BattleRoyale.Tests
 		public void HelicopterRideParachuteAndLanding()
 		{
 			StartMatch();
-			Until(() => UI.GetGameState == UIRoot.GameState.Chopper, 20);
-			Assert.True(Self.Boarded && !Self.Dropped);
-			var heli = Battle_Royale.Boot.Stager.Heli;
+			Until(() => Self != null && Self.Boarded, 20);
+			Assert.False(Self.Dropped);
 			var p = Self.transform.position;
-			Until(() => Shown("UIBattle/btnParachute"), 5);
-			Assert.NotEqual(p, Self.transform.position);
+			Until(() => Shown("UIBattle/btnParachute"), 2);
+			Wait(0.5f);
+			Assert.True(Vector3.Distance(p, Self.transform.position) > 10);
 			Click("UIBattle/btnParachute", 1);
 			Assert.True(Self.Dropped);
 			Assert.Equal(UIRoot.GameState.Drop, UI.GetGameState);
@@ -99,11 +100,11 @@ namespace BattleRoyale.Tests
 			float radius = stage.ZRadius;
 			Assert.Equal("Zone shrinks in", Text("UIMatch/textMatch"));
 			Until(() => stage.ZRadius < radius - 10, 30);
-			Assert.Equal(100, Self.Health);
-			var c = stage.ZCenter;
-			Self.transform.position = new Vector3(c.x + stage.ZRadius + 20, 0, c.y);
-			Wait(3.1f);
-			Assert.InRange(Self.Health, 100 - 4 * stage.ZHealth, 100 - 2 * stage.ZHealth);
+			Assert.True(stage.IsInZone(Self.transform.position) && Self.Health == 100);
+			Until(() => !stage.IsInZone(Self.transform.position), 60);
+			int health = Self.Health;
+			Wait(3);
+			Assert.True(Self.Health <= health - 2 * stage.ZHealth, Self.Health.ToString());
 		}
 
 		[Fact]
@@ -115,16 +116,19 @@ namespace BattleRoyale.Tests
 			Click("UIBattle/btnRadio", 0.1f);
 			Assert.Equal(radios - 1, Profile.radios);
 			var drop = UnityEngine.Object.FindObjectsOfType<RadioDrop>().Single(d => d.gameObject.activeInHierarchy && !(d is RandomRadioDrop));
-			Assert.True(drop.transform.position.y > Self.transform.position.y + 30);
+			var chute = drop.transform.Find("Parachute").gameObject;
+			Assert.True(drop.transform.position.y > Self.transform.position.y + 30 && chute.activeSelf);
 			Wait(9);
+			Assert.False(chute.activeSelf);
 			Assert.InRange(drop.transform.position.y, Self.transform.position.y - 1, Self.transform.position.y + 1);
 		}
 
 		[Fact]
 		public void BotsMoveSeeAndShootTillDefeat()
 		{
+			int money = Profile.money;
 			Battle_Royale.Boot.Starter.minPlayers = 2;
-			Battle_Royale.Boot.Starter.maxBots = 1;
+			Battle_Royale.Boot.Starter.minBots = Battle_Royale.Boot.Starter.maxBots = 1;
 			Land();
 			var bot = Net.OtherPlayers.Single();
 			Until(() => bot.Character.Landed, 15);
@@ -135,8 +139,10 @@ namespace BattleRoyale.Tests
 			Until(() => Self.Health < 100, 20);
 			Assert.True(Battle_Royale.Boot.Stager.IsInZone(Self.transform.position));
 			Until(() => Shown("UIDefeat"), 60);
-			Assert.Equal("#" + (Net.Targets + 1), Text("UIDefeat/textPlace"));
+			Assert.Equal("#2", Text("UIDefeat/textPlace"));
+			Assert.Equal("60", Text("UIDefeat/textReward"));
 			Leave("UIDefeat");
+			Assert.Equal(money + 60, Profile.money);
 		}
 
 		[Fact]
@@ -163,8 +169,10 @@ namespace BattleRoyale.Tests
 			var groups = Net.Players.GroupBy(p => p.Character.GroupID).ToArray();
 			Assert.Equal(2, groups.Length);
 			Assert.InRange(Math.Abs(groups[0].Count() - groups[1].Count()), 0, 1);
+			Assert.Equal(groups.Single(g => g.Key == Self.GroupID).Count().ToString(), Text("UIMatch/textTargets"));
 			var ally = Bots.First(b => b.GroupID == Self.GroupID);
 			var enemy = Bots.First(b => b.GroupID != Self.GroupID);
+			Assert.False(Self.GetComponentInChildren<BodyPart>().CanBeDamaged(ally));
 			Self.TakeDamage(ally, 30);
 			Assert.Equal(100, Self.Health);
 			Self.TakeDamage(enemy, 30);
@@ -194,6 +202,7 @@ namespace BattleRoyale.Tests
 			var squad = new GameModeHandlerGroup();
 			Assert.Equal(85, squad.GetReward(0, 2, 1));
 			Assert.Equal(41, squad.GetReward(2, 2, 0));
+			Assert.Equal(10, squad.GetReward(30, 2, 1));
 			var zombies = new GameModeHandlerZombies();
 			Assert.Equal(110, zombies.GetReward(0, 1, 1));
 			Assert.Equal(10, zombies.GetReward(20, 1, 0));
