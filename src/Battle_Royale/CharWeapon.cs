@@ -725,7 +725,7 @@ namespace Battle_Royale {
 
 		private void MeleeHit ()
 		{
-			if (IsBot) {
+			if (IsBot || selectedSlot == SlotType.Empty) {
 				PyramidPlanesOverlap (this.transform.position, this.transform.forward, this.transform.up, data.meleeAngle, _character.Capsule.height, data.maxRange, _character.Capsule.radius, camSlotBias);
 			}
 

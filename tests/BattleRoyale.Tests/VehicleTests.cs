@@ -173,19 +173,16 @@ namespace BattleRoyale.Tests
 			Assert.True(done(), EngineHost.Screen() + Log);
 		}
 
-		// Solo match without bots (the start options, read only while waiting for players, are put back), the same each run, up to the helicopter ride.
+		// Solo match without bots, the same each run, up to the helicopter ride.
 		static void Board()
 		{
 			UnityEngine.Random.InitState(7);
-			var starter = Battle_Royale.Boot.Starter;
-			var (bots, min) = (starter.addBots, starter.minPlayers);
-			(starter.addBots, starter.minPlayers) = (false, 1);
+			(Battle_Royale.Boot.Starter.addBots, Battle_Royale.Boot.Starter.minPlayers) = (false, 1);
 			if (Shown("UIDaily/_bgClose"))
 				Click("UIDaily/_bgClose");
 			Click("UIMain/btnPlay");
 			Click("_btnBattleGround");
 			Until(() => Shown("UIBattle/btnParachute"), 60f);
-			(starter.addBots, starter.minPlayers) = (bots, min);
 		}
 
 		// Jumps as the helicopter is about to pass a point out of the vehicle's door (its drop animation takes about a second).
