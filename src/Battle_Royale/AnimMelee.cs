@@ -4,7 +4,6 @@ namespace Battle_Royale
     {
         Unknown,
         Punch,
-        OneHanded,
-        TwoHanded
+        OneHanded
     }
 }

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
 	[Serializable, JsonConverter(typeof(ObscuredIntConverter))]
-	public struct ObscuredInt : IEquatable<ObscuredInt>, IComparable<ObscuredInt>, IFormattable
+	public struct ObscuredInt
 	{
 		[UnityEngine.SerializeField] int key, hidden;
 
@@ -14,12 +14,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator ObscuredInt(int value) => new ObscuredInt(value);
 		public static implicit operator int(ObscuredInt value) => value.hidden ^ value.key;
 
-		public bool Equals(ObscuredInt other) => (int)this == (int)other;
-		public override bool Equals(object obj) => obj is ObscuredInt o ? Equals(o) : obj is int i && i == (int)this;
-		public override int GetHashCode() => ((int)this).GetHashCode();
-		public int CompareTo(ObscuredInt other) => ((int)this).CompareTo((int)other);
 		public override string ToString() => ((int)this).ToString();
-		public string ToString(string format, IFormatProvider provider) => ((int)this).ToString(format, provider);
 	}
 
 	class ObscuredIntConverter : JsonConverter

@@ -11,17 +11,11 @@ namespace DG.Tweening
 		internal Action<float> setter;
 		internal UnityEngine.Object target;
 		internal float endValue, duration, elapsed, startValue;
-		internal bool started, killed;
-
-		public void Kill(bool complete = false)
-		{
-			if (complete && !killed) { if (target) setter(endValue); }
-			killed = true;
-		}
+		internal bool started;
 
 		internal bool Step(float dt)
 		{
-			if (killed || !target) return false;
+			if (!target) return false;
 			if (!started) { startValue = getter(); started = true; }
 			elapsed += dt;
 			float t = duration <= 0f ? 1f : Mathf.Clamp01(elapsed / duration);

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Hashtable = ExitGames.Client.Photon.Hashtable;
 using Object = UnityEngine.Object;
 
 public class NetworkingPeer
@@ -24,7 +23,6 @@ public static class PhotonNetwork
 	enum St { Off, Connecting, Master, Busy, Room }
 	const int MAX_VIEW_IDS = 1000;
 	static St st;
-	static bool offline;
 	static int gen, lastSubId, lastSceneSubId;
 	static readonly HashSet<int> manualIds = new HashSet<int>();
 	static readonly List<GameObject> instantiated = new List<GameObject>();
@@ -33,13 +31,6 @@ public static class PhotonNetwork
 	public static PhotonPlayer player { get; private set; }
 	public static Room room { get; private set; }
 	public static IPunPrefabPool PrefabPool { get; set; }
-	public static string gameVersion { get; set; }
-	public static bool autoJoinLobby { get; set; }
-	public static bool automaticallySyncScene { get; set; }
-	public static bool autoCleanUpPlayerObjects { get; set; }
-	public static bool isMessageQueueRunning { get; set; }
-	public static int sendRate { get; set; }
-	public static int sendRateOnSerialization { get; set; }
 
 	static PhotonNetwork() { ResetState(); EngineHost.OnReset += ResetState; }
 
@@ -47,7 +38,6 @@ public static class PhotonNetwork
 	{
 		gen++;
 		st = St.Off;
-		offline = insideLobby = false;
 		lastSubId = lastSceneSubId = 0;
 		manualIds.Clear();
 		instantiated.Clear();
@@ -55,41 +45,16 @@ public static class PhotonNetwork
 		player = new PhotonPlayer();
 		room = null;
 		PrefabPool = null;
-		gameVersion = null;
-		autoJoinLobby = automaticallySyncScene = false;
-		autoCleanUpPlayerObjects = isMessageQueueRunning = true;
-		sendRate = 20;
-		sendRateOnSerialization = 10;
 	}
 
 	public static bool connected => st >= St.Master;
 	public static bool connecting => st == St.Connecting;
 	public static bool connectedAndReady => st == St.Master || st == St.Room;
-	public static bool insideLobby { get; private set; }
 	public static bool inRoom => room != null;
-	public static bool isMasterClient => offline || room != null;
-	public static PhotonPlayer masterClient => isMasterClient ? player : null;
-	public static PhotonPlayer[] playerList => room != null ? new[] { player } : new PhotonPlayer[0];
-	public static PhotonPlayer[] otherPlayers => new PhotonPlayer[0];
+	public static bool isMasterClient => room != null;
 	public static string playerName { get => player.NickName; set => player.NickName = value; }
 	public static double time => Time.time;
-	public static int GetPing() => connected && !offline ? 1 : 0;
-
-	public static bool offlineMode
-	{
-		get => offline;
-		set
-		{
-			if (value == offline) return;
-			if (value && st != St.Off) { Debug.LogError("Can't start OFFLINE mode while connected!"); return; }
-			offline = value;
-			room = null;
-			player.ID = -1;
-			insideLobby = false;
-			st = value ? St.Master : St.Off;
-			if (value) Later(() => SendMonoMessage("OnConnectedToMaster"));
-		}
-	}
+	public static int GetPing() => connected ? 1 : 0;
 
 	// Helpers of the stand-in: an answer on a later frame (dropped after a reset), and a callback sent to every active object.
 	internal static void Later(Action a) { int g = gen; EngineHost.Later(() => { if (g == gen) a(); }); }
@@ -108,35 +73,15 @@ public static class PhotonNetwork
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
 		if (st != St.Off) { Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while disconnected. State: " + st); return false; }
-		PhotonNetwork.gameVersion = gameVersion;
-		offline = false;
 		st = St.Connecting;
 		Later(() => { SendMonoMessage("OnConnectedToPhoton"); OnMaster(); });
 		return true;
 	}
-	public static bool ConnectToRegion(CloudRegionCode region, string gameVersion) => ConnectUsingSettings(gameVersion);
-	public static bool ConnectToBestCloudServer(string gameVersion) => ConnectUsingSettings(gameVersion);
 
 	static void OnMaster()
 	{
 		st = St.Master;
-		if (!autoJoinLobby) { SendMonoMessage("OnConnectedToMaster"); return; }
-		insideLobby = true;
-		SendMonoMessage("OnJoinedLobby");
-	}
-
-	public static void Disconnect()
-	{
-		if (st == St.Off) return;
-		offline = false;
-		st = St.Busy;
-		Later(() =>
-		{
-			if (room != null) LeftRoom();
-			st = St.Off;
-			insideLobby = false;
-			SendMonoMessage("OnDisconnectedFromPhoton");
-		});
+		SendMonoMessage("OnConnectedToMaster");
 	}
 
 	static bool Op(string what, Action done)
@@ -151,23 +96,8 @@ public static class PhotonNetwork
 		return true;
 	}
 
-	public static bool JoinLobby() => JoinLobby(null);
-	public static bool JoinLobby(TypedLobby typedLobby) => Op("JoinLobby", () => { st = St.Master; insideLobby = true; SendMonoMessage("OnJoinedLobby"); });
-
-	public static bool CreateRoom(string roomName) => CreateRoom(roomName, null, null);
-	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) => Op("CreateRoom", () => Enter(roomName, roomOptions));
-	public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) => Op("JoinOrCreateRoom", () => Enter(roomName, roomOptions));
-	public static bool JoinRoom(string roomName)
-	{
-		if (offline) return Op("JoinRoom", () => Enter(roomName, null));
-		return Op("JoinRoom", () => Fail("OnPhotonJoinRoomFailed", 32758, "Game does not exist"));
-	}
-	public static bool JoinRandomRoom() => JoinRandomRoom(null, 0);
-	public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
-	{
-		if (offline) return Op("JoinRandomRoom", () => Enter("offline room", null));
-		return Op("JoinRandomRoom", () => Fail("OnPhotonRandomJoinFailed", 32760, "No match found"));
-	}
+	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) => Op("CreateRoom", () => Enter(roomName));
+	public static bool JoinRandomRoom() => Op("JoinRandomRoom", () => Fail("OnPhotonRandomJoinFailed", 32760, "No match found"));
 
 	static void Fail(string callback, short code, string message)
 	{
@@ -175,12 +105,11 @@ public static class PhotonNetwork
 		SendMonoMessage(callback, new object[] { code, message });
 	}
 
-	static void Enter(string roomName, RoomOptions options)
+	static void Enter(string roomName)
 	{
-		room = new Room(roomName ?? Guid.NewGuid().ToString(), options);
+		room = new Room(roomName ?? Guid.NewGuid().ToString());
 		player.ID = 1;
 		st = St.Room;
-		insideLobby = false;
 		SendMonoMessage("OnCreatedRoom");
 		SendMonoMessage("OnJoinedRoom");
 	}
@@ -192,27 +121,22 @@ public static class PhotonNetwork
 		Later(() =>
 		{
 			LeftRoom();
-			if (offline) st = St.Master;
-			else Later(OnMaster);
+			Later(OnMaster);
 		});
 		return true;
 	}
 
 	static void LeftRoom()
 	{
-		if (autoCleanUpPlayerObjects)
-		{
-			foreach (var go in instantiated.ToArray()) if (go) RemoveInstantiated(go);
-			instantiated.Clear();
-			manualIds.Clear();
-			lastSubId = lastSceneSubId = 0;
-		}
+		foreach (var go in instantiated.ToArray()) if (go) RemoveInstantiated(go);
+		instantiated.Clear();
+		manualIds.Clear();
+		lastSubId = lastSceneSubId = 0;
 		room = null;
 		player.ID = -1;
 		SendMonoMessage("OnLeftRoom");
 	}
 
-	public static int AllocateViewID() { int id = Allocate(Math.Max(player.ID, 0)); manualIds.Add(id); return id; }
 	public static int AllocateSceneViewID()
 	{
 		if (!isMasterClient) { Debug.LogError("Only the Master Client can AllocateSceneViewID()."); return -1; }
@@ -234,14 +158,14 @@ public static class PhotonNetwork
 	}
 
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group) => Instantiate(prefabName, position, rotation, group, null);
-	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data) => Spawn(prefabName, position, rotation, data, false);
+	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data) => Spawn(prefabName, position, rotation, false);
 	public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
 	{
 		if (!isMasterClient) { Debug.LogError("Failed to InstantiateSceneObject " + prefabName + ": not the MasterClient."); return null; }
-		return Spawn(prefabName, position, rotation, data, true);
+		return Spawn(prefabName, position, rotation, true);
 	}
 
-	static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, object[] data, bool scene)
+	static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, bool scene)
 	{
 		if (room == null) { Debug.LogError("Failed to Instantiate " + prefabName + ": client should be in a room."); return null; }
 		GameObject go;
@@ -258,12 +182,11 @@ public static class PhotonNetwork
 		foreach (var v in views)
 		{
 			v.viewID = 0;
-			v.instantiationData = data;
 			v.isRuntimeInstantiated = true;
 			v.viewID = Allocate(scene ? 0 : player.ID);
 		}
 		instantiated.Add(go);
-		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(player, time, views[0]), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPhotonInstantiate", new PhotonMessageInfo(), SendMessageOptions.DontRequireReceiver);
 		return go;
 	}
 

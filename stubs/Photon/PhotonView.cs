@@ -8,9 +8,7 @@ using UnityEngine;
 public class PhotonView : MonoBehaviour
 {
 	public int ownerId;
-	public List<Component> ObservedComponents = new List<Component>();
 	[SerializeField] int viewIdField;
-	public object[] instantiationData { get; internal set; }
 	internal bool isRuntimeInstantiated;
 
 	public int viewID
@@ -31,7 +29,6 @@ public class PhotonView : MonoBehaviour
 	void OnDestroy() => PhotonNetwork.networkingPeer.LocalCleanPhotonView(this);
 
 	public static PhotonView Get(Component component) => component.GetComponent<PhotonView>();
-	public static PhotonView Get(GameObject gameObj) => gameObj.GetComponent<PhotonView>();
 	public static PhotonView Find(int viewID) => PhotonNetwork.networkingPeer.GetPhotonView(viewID);
 
 	// This client is the only one: targets that include it run here, "ViaServer" ones after the round trip (next frame).
@@ -92,7 +89,7 @@ public class PhotonView : MonoBehaviour
 				{
 					call = new object[ps.Length];
 					args.CopyTo(call, 0);
-					call[args.Length] = new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.time, this);
+					call[args.Length] = new PhotonMessageInfo();
 				}
 				try { m.Invoke(mb, call); }
 				catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
@@ -113,20 +110,5 @@ namespace Photon
 	{
 		PhotonView pvCache;
 		public PhotonView photonView { get { if (pvCache == null) pvCache = PhotonView.Get(this); return pvCache; } }
-
-		public virtual void OnConnectedToPhoton() { }
-		public virtual void OnConnectedToMaster() { }
-		public virtual void OnDisconnectedFromPhoton() { }
-		public virtual void OnJoinedLobby() { }
-		public virtual void OnCreatedRoom() { }
-		public virtual void OnJoinedRoom() { }
-		public virtual void OnLeftRoom() { }
-		public virtual void OnPhotonJoinRoomFailed(object[] codeAndMsg) { }
-		public virtual void OnPhotonRandomJoinFailed(object[] codeAndMsg) { }
-		public virtual void OnPhotonPlayerConnected(PhotonPlayer newPlayer) { }
-		public virtual void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer) { }
-		public virtual void OnPhotonCustomRoomPropertiesChanged(ExitGames.Client.Photon.Hashtable propertiesThatChanged) { }
-		public virtual void OnPhotonPlayerPropertiesChanged(object[] playerAndUpdatedProps) { }
-		public virtual void OnPhotonInstantiate(PhotonMessageInfo info) { }
 	}
 }

@@ -14,7 +14,7 @@ namespace PlayFab.ClientModels
 	public class AndroidDevicePushNotificationRegistrationResult { }
 
 	public class UpdateUserTitleDisplayNameRequest { public string DisplayName; }
-	public class UpdateUserTitleDisplayNameResult { public string DisplayName; }
+	public class UpdateUserTitleDisplayNameResult { }
 
 	public class GetTitleDataRequest { }
 	public class GetTitleDataResult { public Dictionary<string, string> Data; }

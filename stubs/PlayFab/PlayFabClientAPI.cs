@@ -73,7 +73,7 @@ namespace PlayFab
 				if (s.Accounts.Exists(x => x != a && x.DisplayName == request.DisplayName)) return Fail(PlayFabErrorCode.NameNotAvailable, "Name not available");
 				a.DisplayName = request.DisplayName;
 				Save(s);
-				return new UpdateUserTitleDisplayNameResult { DisplayName = a.DisplayName };
+				return new UpdateUserTitleDisplayNameResult();
 			});
 		}
 

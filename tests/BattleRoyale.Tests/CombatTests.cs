@@ -87,7 +87,7 @@ namespace BattleRoyale.Tests
 			float yaw = Self.transform.rotation.eulerAngles.y;
 			EngineHost.Drag(Find("UIRotate"), new Vector2(100f, 0f));
 			Wait(0.2f);
-			Assert.InRange(Mathf.DeltaAngle(yaw, Self.transform.rotation.eulerAngles.y), 20f, 40f);
+			Assert.InRange(VehicleTests.Turn(yaw, Self.transform.rotation.eulerAngles.y), 20f, 40f);
 
 			float top = 0f;
 			Click("UIBattle/btnJump", 0f);
@@ -201,7 +201,7 @@ namespace BattleRoyale.Tests
 			Walk(1f);
 			var position = Self.transform.position;
 			Assert.Equal(new Vector2(position.x, position.z) * 0.5f, icon.anchoredPosition);
-			Assert.Equal(Vector2.one * Battle_Royale.Boot.Stager.ZRadius, ((RectTransform)Find("UIMiniMap/battleRingIcon").transform).sizeDelta);
+			Assert.Equal(new Vector2(1f, 1f) * Battle_Royale.Boot.Stager.ZRadius, ((RectTransform)Find("UIMiniMap/battleRingIcon").transform).sizeDelta);
 			Click("UIMatch/btnMap");
 			Assert.False(Shown("UIMiniMap"));
 		}

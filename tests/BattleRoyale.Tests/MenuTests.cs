@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Battle_Royale;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -19,7 +21,13 @@ namespace BattleRoyale.Tests
 
 		static string LobbySkin() => Battle_Royale.Boot.MapMenu.CharSlot.GetComponentInChildren<CharSkin>().View.name;
 
-		static int LobbyEmodji() => Battle_Royale.Boot.MapMenu.CharSlot.GetComponentInChildren<CharSkin>().Animator.GetInteger("Emodji_Id");
+		// The lobby model's Emodji_Id, read from the Animator stand-in's parameters.
+		static int LobbyEmodji()
+		{
+			var animator = Battle_Royale.Boot.MapMenu.CharSlot.GetComponentInChildren<CharSkin>().Animator;
+			var parameters = (Dictionary<int, object>)typeof(Animator).GetField("parameters", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(animator);
+			return parameters.TryGetValue(Animator.StringToHash("Emodji_Id"), out var id) ? (int)id : 0;
+		}
 
 		[Fact]
 		public void MainMenuButtonsOpenTheirScreensAndBackReturns()

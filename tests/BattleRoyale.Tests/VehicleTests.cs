@@ -84,7 +84,7 @@ namespace BattleRoyale.Tests
 			Assert.True(Vector3.Distance(car.position, Self.transform.position) < 0.5f);
 			EngineHost.Drag(Find("UIStick"), new Vector2(1f, 1f), 1f);
 			Wait(1.2f);
-			Assert.True(Mathf.DeltaAngle(heading, car.rotation.eulerAngles.y) > 10f, car.rotation.eulerAngles.ToString());
+			Assert.True(Turn(heading, car.rotation.eulerAngles.y) > 10f, car.rotation.eulerAngles.ToString());
 			Wait(2f);
 			var stop = car.position;
 			Wait(0.5f);
@@ -214,10 +214,13 @@ namespace BattleRoyale.Tests
 			Wait(0.5f);
 		}
 
+		// Signed turn from one heading to another, in (-180, 180].
+		internal static float Turn(float from, float to) { float d = ((to - from) % 360f + 360f) % 360f; return d > 180f ? d - 360f : d; }
+
 		static Vector3 Door(string vehicle, float away)
 		{
 			var car = Car(vehicle).transform;
-			return car.TransformPoint(car.InverseTransformPoint(Car(vehicle).GetOutPos.position) + Vector3.left * away);
+			return car.TransformPoint(car.InverseTransformPoint(Car(vehicle).GetOutPos.position) + new Vector3(-1f, 0f, 0f) * away);
 		}
 
 		// Walks round the vehicle (the stand-in does not stop a walker at its sides) up to its get-out point, where its get-in button shows.
@@ -252,7 +255,7 @@ namespace BattleRoyale.Tests
 			for (int i = 0; i < 10; i++)
 			{
 				var d = point - Self.transform.position;
-				float turn = Mathf.DeltaAngle(Cam.Horizontal, Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg);
+				float turn = Turn(Cam.Horizontal, MathF.Atan2(d.x, d.z) * Mathf.Rad2Deg);
 				if (Mathf.Abs(turn) < 3f || d.magnitude < 1f)
 					return;
 				EngineHost.Drag(Find("UIRotate"), new Vector2(turn * 3f, 0f));

@@ -12,13 +12,11 @@ namespace UnityEngine.AI
 	public class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f, stoppingDistance;
-		public bool updateRotation = true;
 		public Vector3 velocity { get; set; }
 		public bool hasPath { get; private set; }
 		public bool pathPending => false;
 		public bool isStopped { get => stopped; set { stopped = value; if (value) velocity = Vector3.zero; } }
 		public bool isOnNavMesh => isActiveAndEnabled;
-		public Vector3 destination { get => dest; set => SetDestination(value); }
 		public float remainingDistance => hasPath ? Vector3.Distance(transform.position, dest) : 0f;
 		Vector3 dest;
 		bool stopped;
@@ -57,7 +55,7 @@ namespace UnityEngine.AI
 				a.velocity = to / d * a.speed;
 				t.position += to / d * step;
 				Vector3 flat = new Vector3(to.x, 0f, to.z);
-				if (a.updateRotation && flat.sqrMagnitude > 1E-6f) t.rotation = Quaternion.LookRotation(flat);
+				if (flat.sqrMagnitude > 1E-6f) t.rotation = Quaternion.LookRotation(flat);
 			}
 		}
 	}

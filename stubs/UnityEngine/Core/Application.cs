@@ -34,7 +34,7 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class Screen
@@ -42,13 +42,13 @@ namespace UnityEngine
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static Resolution currentResolution => new Resolution { width = 1280, height = 720, refreshRate = 60 };
+		public static Resolution currentResolution => new Resolution { width = 1280, height = 720 };
 		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
 		internal static void Clear() { width = 1280; height = 720; sleepTimeout = SleepTimeout.SystemSetting; }
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
-	public enum NPOTSupport { None, Restricted, Full }
+	public enum DeviceType { Desktop }
+	public enum NPOTSupport { Full }
 
 	public static class SystemInfo
 	{

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Component and Behaviour.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,8 +10,6 @@ namespace UnityEngine
 
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => m_GameObject?.m_Transform;
-		public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-		public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
 		internal virtual bool IsEnabled => true;
 
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
@@ -23,10 +20,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 
 		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			m_GameObject.SendMessage(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component

@@ -10,7 +10,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Routine;
 		internal string m_Method;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal object m_Wait;
@@ -23,12 +22,6 @@ namespace UnityEngine
 	{
 		internal readonly float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-	}
-
-	public class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal readonly float m_Seconds;
-		public WaitForSecondsRealtime(float time) { m_Seconds = time; }
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }

@@ -43,8 +43,8 @@ namespace UnityEngine
 
 		public static void Run(float seconds, float deltaTime = 1f / 30)
 		{
-			double end = Time.s_Unscaled + seconds - 1E-6;
-			while (Time.s_Unscaled < end) Frame(deltaTime);
+			double end = Time.s_Time + seconds - 1E-6;
+			while (Time.s_Time < end) Frame(deltaTime);
 		}
 
 		public static void Frame(float deltaTime = 1f / 30)
@@ -57,7 +57,7 @@ namespace UnityEngine
 				var now = later; later = new List<Action>();
 				foreach (var a in now) Guard(a);
 				RunStarts();
-				for (int n = 0; Time.s_Fixed + Time.fixedDeltaTime <= Time.s_Time + 1E-7 && Time.fixedDeltaTime > 0f; n++)
+				for (int n = 0; Time.s_Fixed + Time.fixedDeltaTime <= Time.s_Time + 1E-7; n++)
 				{
 					if (n == 20) { Time.s_Fixed = Time.s_Time; break; }
 					Time.s_Fixed += Time.fixedDeltaTime;
@@ -138,7 +138,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { m_Owner = owner, m_Routine = routine, m_Method = method };
+			var co = new Coroutine { m_Owner = owner, m_Method = method };
 			co.m_Stack.Push(routine);
 			Coroutines.Add(co);
 			Step(co);
@@ -168,7 +168,7 @@ namespace UnityEngine
 				co.m_Wait = y;
 				co.m_Frame = Time.frameCount;
 				co.m_Tick = tick;
-				co.m_Until = y is WaitForSeconds w ? Time.s_Time + w.m_Seconds : y is WaitForSecondsRealtime r ? Time.s_Unscaled + r.m_Seconds : 0;
+				co.m_Until = y is WaitForSeconds w ? Time.s_Time + w.m_Seconds : 0;
 				return;
 			}
 		}
@@ -189,7 +189,6 @@ namespace UnityEngine
 				bool ready = phase == 1 ? w is WaitForEndOfFrame && co.m_Tick < tick
 					: phase == 2 ? w is WaitForFixedUpdate && co.m_Tick < tick
 					: w is WaitForSeconds ? co.m_Frame < Time.frameCount && Time.s_Time >= co.m_Until
-					: w is WaitForSecondsRealtime ? co.m_Frame < Time.frameCount && Time.s_Unscaled >= co.m_Until
 					: w is Coroutine c ? c.m_Done
 					: w is AsyncOperation op ? op.isDone
 					: !(w is WaitForEndOfFrame || w is WaitForFixedUpdate) && co.m_Frame < Time.frameCount;

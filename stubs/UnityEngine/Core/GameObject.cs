@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: GameObject (components, activation, tag, layer, Find, SendMessage).
+// Stand-in for the Unity engine: GameObject (components, activation, layer, Find, SendMessage).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,8 +28,6 @@ namespace UnityEngine
 		public Transform transform => m_Transform;
 		public int layer { get; set; }
 		public bool isStatic { get; set; }
-		public string tag { get; set; } = "Untagged";
-		public bool CompareTag(string tag) => this.tag == tag;
 		public bool activeSelf => m_Active;
 		public bool activeInHierarchy => !m_Asset && !m_Destroyed && ActiveChain;
 		internal bool ActiveChain => m_Active && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.ActiveChain);

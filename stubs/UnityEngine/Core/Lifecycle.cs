@@ -97,8 +97,7 @@ namespace UnityEngine
 		internal static Component AddComponent(GameObject go, Type type, int depth)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && go.GetComponent(t) == null) AddComponent(go, t, depth);
+				if (go.GetComponent(r.m_Type0) == null) AddComponent(go, r.m_Type0, depth);
 			var c = AttachNew(go, type);
 			var made = Serial.FillPlaceholders(c, depth);
 			if (go.activeInHierarchy)
@@ -198,7 +197,7 @@ namespace UnityEngine
 
 		static GameObject CloneNode(GameObject src, Dictionary<Object, Object> map)
 		{
-			var go = new GameObject(src.m_Name, false) { m_Active = src.m_Active, layer = src.layer, tag = src.tag, isStatic = src.isStatic };
+			var go = new GameObject(src.m_Name, false) { m_Active = src.m_Active, layer = src.layer, isStatic = src.isStatic };
 			map[src] = go;
 			var t = ReplaceTransform(go, src.m_Transform.GetType());
 			t.m_LocalPosition = src.m_Transform.m_LocalPosition; t.m_LocalRotation = src.m_Transform.m_LocalRotation; t.m_LocalScale = src.m_Transform.m_LocalScale;

@@ -12,7 +12,6 @@ namespace UnityEngine
 			return EngineHost.StartCoroutine(this, EngineHost.Send(this, methodName, value, true) as IEnumerator, methodName);
 		}
 		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_Owner == this) EngineHost.Stop(routine); }
-		public void StopCoroutine(IEnumerator routine) => Stop(c => c.m_Routine == routine);
 		public void StopCoroutine(string methodName) => Stop(c => c.m_Method == methodName);
 		public void StopAllCoroutines() => Stop(c => true);
 		void Stop(System.Func<Coroutine, bool> match)

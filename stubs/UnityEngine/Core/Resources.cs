@@ -91,16 +91,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject
-		{
-			var so = (T)Serial.Create(typeof(T));
-			EngineHost.Send(so, "Awake", null);
-			EngineHost.Send(so, "OnEnable", null);
-			return so;
-		}
-	}
+	public class ScriptableObject : Object { }
 
 	public class TextAsset : Object
 	{

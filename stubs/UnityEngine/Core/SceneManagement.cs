@@ -7,13 +7,12 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene
 	{
 		internal int handle;
 		public string name => SceneManager.s_Names.TryGetValue(handle, out var n) ? n : null;
-		public bool IsValid() => SceneManager.s_Names.ContainsKey(handle);
 		public GameObject[] GetRootGameObjects() { int h = handle; return EngineHost.Roots.Where(r => r.m_Scene == h).ToArray(); }
 	}
 
@@ -45,18 +44,15 @@ namespace UnityEngine.SceneManagement
 			{
 				var file = Path.Combine(EngineHost.ResourcesRoot, "Scenes", name + ".json");
 				if (!File.Exists(file)) { Debug.LogError("Scene '" + name + "' couldn't be loaded: no " + file); continue; }
-				if (mode == LoadSceneMode.Single)
-				{
-					foreach (var root in EngineHost.Roots.Where(r => r.m_Scene != dontDestroy).ToArray()) EngineHost.DestroyNow(root);
-					foreach (var h in s_Names.Keys.ToArray()) s_Names.Remove(h);
-				}
+				foreach (var root in EngineHost.Roots.Where(r => r.m_Scene != dontDestroy).ToArray()) EngineHost.DestroyNow(root);
+				foreach (var h in s_Names.Keys.ToArray()) s_Names.Remove(h);
 				int handle = next++;
 				s_Names[handle] = name;
 				var b = new Build(false, true);
 				foreach (JObject d in JObject.Parse(File.ReadAllText(file))["roots"] ?? new JArray()) b.Node(d, null);
 				b.Finish();
 				foreach (var root in b.Roots) { root.m_Scene = handle; EngineHost.Roots.Add(root); }
-				if (mode == LoadSceneMode.Single) s_Active = handle;
+				s_Active = handle;
 				foreach (var root in b.Roots) if (root.activeInHierarchy) EngineHost.Activate(root);
 				foreach (var h in sceneLoaded?.GetInvocationList() ?? new Delegate[0])
 					try { ((Action<Scene, LoadSceneMode>)h)(new Scene { handle = handle }, mode); } catch (Exception e) { Debug.LogException(e); }

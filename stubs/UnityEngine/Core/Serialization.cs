@@ -92,8 +92,7 @@ namespace UnityEngine
 				made.Add(go);
 				if (ft == typeof(GameObject)) { f.SetValue(c, go); continue; }
 				foreach (RequireComponent r in ft.GetCustomAttributes(typeof(RequireComponent), true))
-					foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-						if (t != null && go.GetComponent(t) == null) FillPlaceholders(EngineHost.AttachNew(go, t), depth + 1);
+					if (go.GetComponent(r.m_Type0) == null) FillPlaceholders(EngineHost.AttachNew(go, r.m_Type0), depth + 1);
 				var comp = ft == typeof(Transform) ? go.m_Transform : EngineHost.AttachNew(go, ft);
 				FillPlaceholders(comp, depth + 1);
 				f.SetValue(c, comp);
@@ -267,7 +266,6 @@ namespace UnityEngine
 			if (parent != null) go.m_Transform.AttachRaw(parent); else Roots.Add(go);
 			if (d["active"] != null) go.m_Active = (bool)d["active"];
 			if (d["layer"] != null) go.layer = d["layer"].Type == JTokenType.String ? LayerMask.NameToLayer((string)d["layer"]) : (int)d["layer"];
-			if (d["tag"] != null) go.tag = (string)d["tag"];
 			var comps = new List<Component>();
 			foreach (JObject c in d["components"] ?? new JArray())
 			{
@@ -280,8 +278,7 @@ namespace UnityEngine
 			}
 			foreach (var comp in comps)
 				foreach (RequireComponent r in comp.GetType().GetCustomAttributes(typeof(RequireComponent), true))
-					foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-						if (t != null && go.GetComponent(t) == null) EngineHost.AttachNew(go, t);
+					if (go.GetComponent(r.m_Type0) == null) EngineHost.AttachNew(go, r.m_Type0);
 			var tr = go.m_Transform;
 			if (d["position"] != null) tr.m_LocalPosition = (Vector3)Serial.Convert(d["position"], typeof(Vector3), this);
 			if (d["rotation"] != null) tr.m_LocalRotation = (Quaternion)Serial.Convert(d["rotation"], typeof(Quaternion), this);

@@ -8,13 +8,11 @@ namespace UnityEngine
 	{
 		public Vector3 center, extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
 		public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 		public bool Intersects(Bounds o) => min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
 		public void Encapsulate(Vector3 p) { Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p); center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f; }
-		public bool IntersectRay(Ray ray, out float distance) => IntersectRay(ray, out distance, out _);
 		internal bool IntersectRay(Ray ray, out float distance, out int axis)
 		{
 			float tmin = 0f, tmax = float.MaxValue; distance = 0f; axis = -1;
@@ -31,7 +29,6 @@ namespace UnityEngine
 			}
 			distance = tmin; return true;
 		}
-		public override string ToString() => $"Center: {center}, Extents: {extents}";
 	}
 
 	public struct Ray

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) => m.mask;
 		public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
 		public static int NameToLayer(string name) => Array.IndexOf(names, name);
-		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
 		public static int GetMask(params string[] layerNames)
 		{
 			int m = 0;

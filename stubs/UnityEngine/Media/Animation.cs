@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Animator, Animation, AnimationCurve, keeping their state only (nothing moves).
-// Stand-in's own: Animator field `events` [{"trigger","state","delay","method"}]: SetTrigger/Play sends `method` `delay` s later.
+// Stand-in's own: Animator field `events` [{"trigger","delay","method"}]: SetTrigger sends `method` `delay` s later.
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +10,7 @@ namespace UnityEngine
 		[Serializable]
 		public class Event
 		{
-			public string trigger, state, method;
+			public string trigger, method;
 			public float delay;
 		}
 
@@ -25,11 +25,9 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
 		public void SetBool(int id, bool value) => parameters[id] = value;
-		public bool GetBool(string name) => GetBool(StringToHash(name));
 		public bool GetBool(int id) => parameters.TryGetValue(id, out var v) && v is bool b && b;
 		public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
 		public void SetInteger(int id, int value) => parameters[id] = value;
-		public int GetInteger(string name) => parameters.TryGetValue(StringToHash(name), out var v) && v is int i ? i : 0;
 		public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
 		public void SetFloat(int id, float value) => parameters[id] = value;
 		public void SetFloat(string name, float value, float dampTime, float deltaTime)
@@ -40,7 +38,6 @@ namespace UnityEngine
 		}
 		public void SetTrigger(string name) => SetTrigger(StringToHash(name));
 		public void SetTrigger(int id) => Fire(e => !string.IsNullOrEmpty(e.trigger) && StringToHash(e.trigger) == id);
-		public void Play(string stateName) => Fire(e => e.state == stateName);
 
 		void Fire(Func<Event, bool> match)
 		{
@@ -52,11 +49,9 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		public AnimationClip clip;
-		public bool isPlaying { get; private set; }
-		public void AddClip(AnimationClip clip, string newName) => clips[newName] = clip;
-		public bool Play() => isPlaying = clip != null;
+		public void AddClip(AnimationClip clip, string newName) { }
+		public bool Play() => clip != null;
 	}
 
 	[Serializable]
@@ -70,7 +65,6 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
-		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public float Evaluate(float time)
 		{

@@ -1,15 +1,9 @@
-// Stand-in for the Unity engine: blank art assets (sprites, textures, clips, materials, meshes, fonts, videos).
+// Stand-in for the Unity engine: blank art assets (sprites, clips, materials, videos).
 namespace UnityEngine
 {
 	public class Sprite : Object { }
-	public class Texture : Object { }
-	public class Texture2D : Texture { }
 	public class AudioClip : Object { }
 	public class AnimationClip : Object { }
-	public class RuntimeAnimatorController : Object { }
-	public class Shader : Object { }
-	public class Mesh : Object { }
-	public class Font : Object { }
 
 	public class Material : Object
 	{

@@ -12,24 +12,18 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; internal set; }
-		public Transform transform => collider ? collider.transform : null;
 		public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 	}
 
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5, AllLayers = -1;
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-		public static bool queriesHitTriggers = true;
+		static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		static readonly List<Collider> colliders = new List<Collider>();
 		static readonly List<Rigidbody> bodies = new List<Rigidbody>();
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
@@ -43,12 +37,12 @@ namespace UnityEngine
 			if (hooked) return;
 			hooked = true;
 			EngineHost.PhysicsStep += Step;
-			EngineHost.OnReset += () => { colliders.Clear(); bodies.Clear(); touching.Clear(); gravity = new Vector3(0f, -9.81f, 0f); };
+			EngineHost.OnReset += () => { colliders.Clear(); bodies.Clear(); touching.Clear(); };
 		}
 
 		static bool Hits(Collider c, int mask, QueryTriggerInteraction q) =>
 			c.Live && (mask & (1 << c.gameObject.layer)) != 0 &&
-			(!c.isTrigger || q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+			(!c.isTrigger || q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal);
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
 			SphereCast(origin, 0f, direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
@@ -103,14 +97,14 @@ namespace UnityEngine
 
 		static void Move(Rigidbody rb, float dt, List<Collider> own, List<Bounds> solid)
 		{
-			if (!rb.gameObject.activeInHierarchy || rb.isKinematic) { rb.accel = rb.deltaV = Vector3.zero; return; }
-			Vector3 v = rb.velocity + rb.deltaV + (rb.accel + (rb.useGravity ? gravity : Vector3.zero)) * dt;
+			if (!rb.gameObject.activeInHierarchy || rb.isKinematic) { rb.accel = Vector3.zero; return; }
+			Vector3 v = rb.velocity + (rb.accel + (rb.useGravity ? gravity : Vector3.zero)) * dt;
 			v *= 1f / (1f + rb.drag * dt);
 			var k = rb.constraints;
 			if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
 			if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
 			if ((k & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
-			rb.accel = rb.deltaV = Vector3.zero;
+			rb.accel = Vector3.zero;
 			rb.velocity = v;
 			var t = rb.transform;
 			if (own == null) { t.position += v * dt; return; }
@@ -167,12 +161,11 @@ namespace UnityEngine
 		static void Deliver(Collider self, Collider other, string msg, bool trigger)
 		{
 			object arg = other;
-			if (!trigger) arg = new Collision { collider = other, relativeVelocity = Velocity(other) - Velocity(self) };
+			if (!trigger) arg = new Collision { collider = other };
 			Message(self.gameObject, msg, arg);
 			var rb = self.attachedRigidbody;
 			if (rb && rb.gameObject != self.gameObject) Message(rb.gameObject, msg, arg);
 		}
-		static Vector3 Velocity(Collider c) { var r = c.attachedRigidbody; return r ? r.velocity : Vector3.zero; }
 
 		// Physics messages reach disabled scripts too, as in Unity.
 		static void Message(GameObject go, string name, object arg)

@@ -3,13 +3,12 @@ using System;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Acceleration = 5 }
 
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-		FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationZ = 64
 	}
 
 	public class Rigidbody : Component
@@ -18,7 +17,7 @@ namespace UnityEngine
 		public float mass = 1f, drag, angularDrag = 0.05f;
 		public bool useGravity = true, isKinematic;
 		public RigidbodyConstraints constraints;
-		internal Vector3 accel, deltaV;
+		internal Vector3 accel;
 		public Rigidbody() { Physics.Track(this); }
 
 		public Vector3 position { get => transform.position; set => transform.position = value; }
@@ -26,15 +25,6 @@ namespace UnityEngine
 		public void MovePosition(Vector3 p) => transform.position = p;
 		public void MoveRotation(Quaternion r) => transform.rotation = r;
 		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force: accel += force / mass; break;
-				case ForceMode.Acceleration: accel += force; break;
-				case ForceMode.Impulse: deltaV += force / mass; break;
-				default: deltaV += force; break;
-			}
-		}
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => accel += mode == ForceMode.Acceleration ? force : force / mass;
 	}
 }

@@ -17,9 +17,7 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable, IPointerClickHandler
 	{
-		public class ButtonClickedEvent : UnityEvent { }
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-		public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) onClick.Invoke(); }
+		public virtual void OnPointerClick(PointerEventData eventData) { }
 	}
 
 	public class Toggle : Selectable, IPointerClickHandler
@@ -42,11 +40,9 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable
 	{
-		public class OnChangeEvent : UnityEvent<string> { }
 		public class SubmitEvent : UnityEvent<string> { }
-		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 		[SerializeField] string m_Text = "";
-		public string text { get => m_Text; set { value ??= ""; if (m_Text == value) return; m_Text = value; onValueChanged.Invoke(value); } }
+		public string text { get => m_Text; set => m_Text = value ?? ""; }
 	}
 }

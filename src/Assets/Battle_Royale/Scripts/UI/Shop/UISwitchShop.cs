@@ -84,7 +84,7 @@ namespace Assets.Battle_Royale.Scripts.UI.Shop
                 case PurchaseType.IAP:
                     Boot.Purchaser.BuyProduct(item.GetInappId(), () => Bought(item));
                     break;
-                default:
+                case PurchaseType.None:
                     Bought(item);
                     break;
             }
