@@ -90,7 +90,7 @@ namespace BattleRoyale.Tests
 			Assert.True(Profile.HasEmodji(1));
 			Click("UIShop/btnSlots");
 			Assert.False(Profile.HasSlot(4));
-			Buy("UISlots/Shotguns/BuyButton");
+			Buy("UISlots/Shotguns/LockLayer/BuyButton");
 			Assert.True(Profile.HasSlot(4));
 			Assert.Equal("200", TextOf("UIMenuMoney/textMoney"));
 		}

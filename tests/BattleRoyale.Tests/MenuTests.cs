@@ -206,7 +206,7 @@ namespace BattleRoyale.Tests
 			Click("UIMain/btnShop");
 			Click("UIShop/btnSlots");
 			Assert.True(Shown("UISlots/Shotguns/LockLayer"));
-			Click("UISlots/Shotguns/BuyButton");
+			Click("UISlots/Shotguns/LockLayer/BuyButton");
 			Click("UIMessageConfirmBuy/btnYes");
 			Assert.False(Shown("UISlots/Shotguns/LockLayer"));
 			Boot();
