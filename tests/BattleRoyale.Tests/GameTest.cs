@@ -24,7 +24,7 @@ namespace BattleRoyale.Tests
 			Boot();
 		}
 
-		// A new run of the program: the game's statics start empty again, as in a new process.
+		// A new run of the program: the game's statics start empty again, as in a new process; random numbers repeat from run to run.
 		protected void Boot()
 		{
 			Forget(typeof(Battle_Royale.Boot), "_starter");
@@ -32,6 +32,7 @@ namespace BattleRoyale.Tests
 			Forget(typeof(Battle_Royale.Purchaser), "m_StoreController");
 			Console.SetError(Log);
 			EngineHost.Reset(DataPath);
+			UnityEngine.Random.InitState(1);
 			SceneManager.LoadScene("Start");
 			Wait(3f);
 		}
