@@ -50,13 +50,13 @@ static class Program
 			case "release": EngineHost.Release(Obj(w[1])); break;
 			case "drag":
 				var d = w[2].Split(' ');
-				EngineHost.Drag(Obj(w[1]), new Vector2(Num(d[0]), Num(d[1])));
+				EngineHost.Drag(Obj(w[1]), new Vector2(Num(d[0]), Num(d[1])), d.Length > 2 ? Num(d[2]) : 0f);
 				break;
 			case "toggle": EngineHost.SetToggle(Obj(w[1]), w[2] == "on" || w[2] == "true"); break;
 			case "slider": EngineHost.SetSlider(Obj(w[1]), Num(w[2])); break;
 			case "text": EngineHost.SetText(Obj(w[1]), w.Length > 2 ? w[2] : ""); break;
 			case "screen": Console.Write(EngineHost.Screen()); break;
-			default: Console.WriteLine("! commands: wait S | click NAME | press NAME | release NAME | drag NAME DX DY | toggle NAME on|off | slider NAME V | text NAME TEXT | screen"); break;
+			default: Console.WriteLine("! commands: wait S | click NAME | press NAME | release NAME | drag NAME DX DY [SECONDS] | toggle NAME on|off | slider NAME V | text NAME TEXT | screen"); break;
 		}
 	}
 

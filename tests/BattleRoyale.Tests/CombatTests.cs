@@ -81,8 +81,10 @@ namespace BattleRoyale.Tests
 			Land();
 			var start = Self.transform.position;
 			var forward = Self.transform.forward;
-			Walk(1f);
-			Assert.True(Vector3.Dot(Self.transform.position - start, forward) > 3f, "walked " + (Self.transform.position - start));
+			EngineHost.Drag(Find("UIStick"), new Vector2(0f, 100f), 1f);
+			Wait(0.5f);
+			Walk(1f); // takes the stick over: the first drag's end does not stop it
+			Assert.True(Vector3.Dot(Self.transform.position - start, forward) > 4.5f, "walked " + (Self.transform.position - start));
 
 			float yaw = Self.transform.rotation.eulerAngles.y;
 			EngineHost.Drag(Find("UIRotate"), new Vector2(100f, 0f));

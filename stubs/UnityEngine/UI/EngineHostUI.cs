@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the UI part of EngineHost, the stand-in's own host-side API (not Unity's): find UI
 // objects, deliver pointer and drag events, set toggles, sliders and input fields, and list the screen as text.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine.EventSystems;
@@ -10,6 +11,9 @@ namespace UnityEngine
 {
 	public static partial class EngineHost
 	{
+		static readonly Dictionary<GameObject, int> uiDrags = new Dictionary<GameObject, int>();
+		static int uiDragCount;
+
 		// An active object by name or by path "A/B/C" (the path may be the tail of the full path); null if none.
 		public static GameObject Find(string nameOrPath)
 		{
@@ -38,15 +42,18 @@ namespace UnityEngine
 
 		// Down, begin drag and one drag by `delta` now; end drag and up at the start of the first frame after `seconds`
 		// (at least one whole frame later, so that the drag is seen by one Update and LateUpdate, or held that long).
+		// A later drag on the same object takes it over: the earlier drag's end is not sent.
 		public static void Drag(GameObject go, Vector2 delta, float seconds = 0f)
 		{
 			UiGet<Transform>(go);
+			int n = uiDrags[go] = ++uiDragCount;
 			UiSend<IPointerDownHandler>(go, h => h.OnPointerDown(UiData(go, Vector2.zero)));
 			UiSend<IBeginDragHandler>(go, h => h.OnBeginDrag(UiData(go, Vector2.zero)));
 			UiSend<IDragHandler>(go, h => h.OnDrag(UiData(go, delta, delta)));
 			UiAt(Time.time + seconds, true, () =>
 			{
-				if (!go) return;
+				if (!go || uiDrags.GetValueOrDefault(go) != n) return;
+				uiDrags.Remove(go);
 				UiSend<IEndDragHandler>(go, h => h.OnEndDrag(UiData(go, Vector2.zero, delta)));
 				UiSend<IPointerUpHandler>(go, h => h.OnPointerUp(UiData(go, Vector2.zero, delta)));
 			});
