@@ -65,6 +65,8 @@ namespace Battle_Royale
 
 		protected override void OnShow()
 		{
+			sliderSens.value = sensitivityVar.Float;
+			UpdateState();
 			InitLocalization();
 		}
 

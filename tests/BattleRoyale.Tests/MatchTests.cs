@@ -146,13 +146,25 @@ namespace BattleRoyale.Tests
 		}
 
 		[Fact]
-		public void PauseAndQuitBackToLobby()
+		public void PauseShowsMenuSettingsSetsQualityAndQuitsToLobby()
 		{
 			int battles = Profile.battles;
+			Click("UIMain/btnSettings");
+			EngineHost.SetSlider(Find("UISettings/sliderSens"), 0.9f);
+			Click("UISettings/btnClassic");
+			Click("UISettings/btnLQ");
+			Click("UIMenuBack/btnBack");
 			StartMatch();
 			Until(() => UI.GetGameState == UIRoot.GameState.Wait, 10);
 			Click("UIPause/btnPause");
 			Assert.True(Shown("UIPause/btnUnpause"));
+			Assert.Equal(0.9f, Find("UIPause/sliderSens").GetComponent<UnityEngine.UI.Slider>().value, 3);
+			Assert.False(Find("UIPause/btnClassic").GetComponent<UnityEngine.UI.Button>().interactable);
+			float low = Battle_Royale.Boot.CamMain.Cam.farClipPlane;
+			Click("UIPause/btnMQ");
+			float medium = Battle_Royale.Boot.CamMain.Cam.farClipPlane;
+			Click("UIPause/btnHQ");
+			Assert.True(low < medium && medium < Battle_Royale.Boot.CamMain.Cam.farClipPlane, low + " " + medium);
 			Click("UIPause/btnQuit");
 			Click("UIMessageBox/btnYes", 1);
 			Until(() => UI.GetMenuState == UIRoot.MenuState.Main && Battle_Royale.Boot.MapMenu != null, 5);
