@@ -122,6 +122,20 @@ namespace BattleRoyale.Tests
 		}
 
 		[Fact]
+		public void NewControlsFireAtABotInTheCrosshair()
+		{
+			Land();
+			Click("UIPause/btnPause");
+			Click("UIPause/btnNew");
+			Click("UIPause/btnUnpause");
+			Loot("ItemPistol", 0f, 1f);
+			var dummy = Dummy(1.5f);
+			int health = dummy.Data.Health;
+			Wait(3f);
+			Assert.True(dummy.Data.Health < health, EngineHost.Screen());
+		}
+
+		[Fact]
 		public void MeleeAndSwitchWeapon()
 		{
 			Land();
@@ -179,6 +193,7 @@ namespace BattleRoyale.Tests
 			Click("UIPlayer/btnMedkit");
 			Assert.Equal(100, Self.Health);
 			Assert.Equal("0", Text("UIPlayer/textMedkits").text);
+			Assert.Equal("10", Text("UIPlayer/textTimeCDMedkits").text);
 		}
 
 		[Fact]
