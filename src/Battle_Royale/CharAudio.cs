@@ -7,18 +7,12 @@ namespace Battle_Royale
     {
         [SerializeField] private AudioSource source;
 
-        private List<AudioClip> stepSounds;
-        private AudioClip jumpSound;
-        private AudioClip groundSound;
         private AudioClip shotSound;
         private AudioClip reloadSound;
         private AudioClip switchSound;
 
         public void Init(List<AudioClip> steps, AudioClip jump, AudioClip ground)
         {
-            stepSounds = steps;
-            jumpSound = jump;
-            groundSound = ground;
         }
 
         public void InitWeapon(AudioClip shot, AudioClip reload, AudioClip switchClip, AudioClip noAmmo)

@@ -67,7 +67,6 @@ namespace Battle_Royale
             }
 
             lobby.StartRandomScene(Connect);
-            Boot.WaitTime(10f, Connect);
         }
 
         private void Connect()

@@ -13,7 +13,6 @@ namespace Battle_Royale
         public int ammo;
 
         private int clip;
-        private bool active;
 
         public bool Locked => locked;
         public bool Unlocked => !locked;
@@ -34,7 +33,6 @@ namespace Battle_Royale
 
         public void SetActive(bool value)
         {
-            active = value;
         }
 
         public int AddAmmo(int value)
