@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Battle_Royale
@@ -9,6 +10,7 @@ namespace Battle_Royale
         [SerializeField] private float heliDistance = 540f;
         [SerializeField] private float zoneDelay = 20f;
         [SerializeField] private int zoneHealth = 2;
+        [SerializeField] private RandomRadioDropPlaceFinder dropFinder;
 
         private BattleStage stage;
         private float timer;
@@ -85,6 +87,8 @@ namespace Battle_Royale
                     break;
 
                 case BattleStage.Battle:
+                    if (timer <= 0f && timer + Time.deltaTime > 0f)
+                        DropRandomRadio();
                     if (timer <= 0f && zRadius > 0f)
                         zRadius = Mathf.Max(0f, zRadius - (zRadius > starter.zoneUpSpeedRadius ? starter.zoneSpeed : starter.zoneUpSpeed) * Time.deltaTime);
                     break;
@@ -116,6 +120,13 @@ namespace Battle_Royale
             Boot.NetGame.OnBattleStarted();
             heli.Launch(position, dir, starter.heliSpeed, dropTime, dropTime * 2f + 5f);
             UpdateStage();
+        }
+
+        private void DropRandomRadio()
+        {
+            var drop = PhotonNetwork.InstantiateSceneObject("RandomRadioDrop", Vector3.up * 10000f, Quaternion.identity, 0, null).GetComponent<RandomRadioDrop>();
+            drop.NetWorldItemData(Boot.Data.Game.radioDrop.Select(a => a.itemData).ToList().ItemsDataToRaw());
+            drop.NetRadioDrop(dropFinder.FindFreePlaceByCircle(zRadius, zCenter));
         }
 
         public void UpdateStage()

@@ -91,7 +91,7 @@ namespace BattleRoyale.Tests
 		}
 
 		[Fact]
-		public void ZoneShrinksAndHurtsOutside()
+		public void ZoneShrinksHurtsOutsideAndAnAirdropFallsInside()
 		{
 			Battle_Royale.Boot.Starter.addBots = false;
 			Battle_Royale.Boot.Starter.minPlayers = 1;
@@ -100,11 +100,17 @@ namespace BattleRoyale.Tests
 			float radius = stage.ZRadius;
 			Assert.Equal("Zone shrinks in", Text("UIMatch/textMatch"));
 			Until(() => stage.ZRadius < radius - 10, 30);
+			var drop = UnityEngine.Object.FindObjectsOfType<RandomRadioDrop>().Single(d => d.gameObject.activeInHierarchy);
+			Assert.True(stage.IsInZone(drop.transform.position));
 			Assert.True(stage.IsInZone(Self.transform.position) && Self.Health == 100);
 			Until(() => !stage.IsInZone(Self.transform.position), 60);
 			int health = Self.Health;
 			Wait(3);
 			Assert.True(Self.Health <= health - 2 * stage.ZHealth, Self.Health.ToString());
+			Until(() => drop.transform.position.y < 1, 10);
+			Self.transform.position = drop.transform.position;
+			Wait(1);
+			Assert.Equal("2", Text("UIPlayer/textMedkits"));
 		}
 
 		[Fact]
