@@ -168,6 +168,11 @@ namespace BattleRoyale.Tests
 			Click("UIMenuMoney/_buttonOpenShop");
 			Click("_panel/cash_small");
 			Assert.Equal(100, Profile.money);
+			Wait(15f);
+			Click("_adsPanel/_saleBtn", 1f);
+			Assert.False(Shown("_panel/cash_small"));
+			Click("_panelAfterSale/special_offer");
+			Assert.Equal(100, Profile.money);
 			Assert.False(Profile.payer || Profile.adsOff);
 		}
 
