@@ -106,25 +106,35 @@ namespace Battle_Royale
 
 		public void PlayFabGetDataOldCallBack(Dictionary<string, UserDataRecord> data)
 		{
-			Func<string, string> get = key => data.ContainsKey(key) ? data[key].Value : null;
-			Func<string, List<int>, List<int>> ints = (key, def) => get(key) == null ? def
-				: get(key).Trim('[', ']').Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
 			int value;
 
-			Profile.nick = get("Nick") ?? Profile.nick;
-			if (int.TryParse(get("Money"), out value))
+			Profile.nick = OldValue(data, "Nick") ?? Profile.nick;
+			if (int.TryParse(OldValue(data, "Money"), out value))
 				Profile.money = value;
-			if (int.TryParse(get("Radios"), out value))
+			if (int.TryParse(OldValue(data, "Radios"), out value))
 				Profile.radios = value;
-			Profile.skins = ints("Skins", Profile.skins);
-			Profile.emodjis = ints("Emodjis", Profile.emodjis);
-			Profile.slotsUpgrade = ints("UpgradeSlots", Profile.slotsUpgrade);
-			Profile.slotsVehiclesUpgrade = ints("UpgradeSlotsVehicles", Profile.slotsVehiclesUpgrade);
-			Profile.achievements = ints("Achievements", Profile.achievements);
-			Profile.adsOff = get("AdsOff") == "true" || get("AdsOff") == "1";
-			if (get("Daily") != null)
-				Profile.daily = JsonConvert.DeserializeObject<DailyData>(get("Daily"));
+			Profile.skins = OldInts(data, "Skins", Profile.skins);
+			Profile.emodjis = OldInts(data, "Emodjis", Profile.emodjis);
+			Profile.slotsUpgrade = OldInts(data, "UpgradeSlots", Profile.slotsUpgrade);
+			Profile.slotsVehiclesUpgrade = OldInts(data, "UpgradeSlotsVehicles", Profile.slotsVehiclesUpgrade);
+			Profile.achievements = OldInts(data, "Achievements", Profile.achievements);
+			Profile.adsOff = OldValue(data, "AdsOff") == "true" || OldValue(data, "AdsOff") == "1";
+			if (OldValue(data, "Daily") != null)
+				Profile.daily = JsonConvert.DeserializeObject<DailyData>(OldValue(data, "Daily"));
 			SavePlayFab();
+		}
+
+		private static string OldValue(Dictionary<string, UserDataRecord> data, string key)
+		{
+			return data.ContainsKey(key) ? data[key].Value : null;
+		}
+
+		private static List<int> OldInts(Dictionary<string, UserDataRecord> data, string key, List<int> def)
+		{
+			string value = OldValue(data, key);
+			if (value == null)
+				return def;
+			return value.Trim('[', ']').Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
 		}
 
 		private void OnLoaded()
@@ -140,22 +150,23 @@ namespace Battle_Royale
 
 		private void Normalize()
 		{
-			Func<List<int>, int, List<int>> fix = (list, count) =>
-			{
-				list = list ?? new List<int>();
-				while (list.Count < count)
-					list.Add(0);
-				return list;
-			};
 			var start = Game.startProfile;
-			Profile.skins = fix(Profile.skins, 0);
-			Profile.emodjis = fix(Profile.emodjis, 0);
-			Profile.slots = fix(Profile.slots, 0);
-			Profile.slotsUpgrade = fix(Profile.slotsUpgrade, start.slotsUpgrade.Count);
-			Profile.slotsVehiclesUpgrade = fix(Profile.slotsVehiclesUpgrade, start.slotsVehiclesUpgrade.Count);
-			Profile.achievements = fix(Profile.achievements, Enum.GetValues(typeof(AchievementType)).Length);
+			Profile.skins = Fill(Profile.skins, 0);
+			Profile.emodjis = Fill(Profile.emodjis, 0);
+			Profile.slots = Fill(Profile.slots, 0);
+			Profile.slotsUpgrade = Fill(Profile.slotsUpgrade, start.slotsUpgrade.Count);
+			Profile.slotsVehiclesUpgrade = Fill(Profile.slotsVehiclesUpgrade, start.slotsVehiclesUpgrade.Count);
+			Profile.achievements = Fill(Profile.achievements, Enum.GetValues(typeof(AchievementType)).Length);
 			if (Profile.daily == null || string.IsNullOrEmpty(Profile.daily.time))
 				Profile.daily = new DailyData { day = Profile.daily?.day ?? 0, time = "0" };
+		}
+
+		private static List<int> Fill(List<int> list, int count)
+		{
+			list = list ?? new List<int>();
+			while (list.Count < count)
+				list.Add(0);
+			return list;
 		}
 	}
 }

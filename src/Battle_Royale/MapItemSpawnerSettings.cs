@@ -14,7 +14,8 @@ namespace Battle_Royale
             var counts = new Dictionary<string, int>();
             foreach (var item in mapItems)
             {
-                counts.TryGetValue(item.prefab.name, out var count);
+                int count;
+                counts.TryGetValue(item.prefab.name, out count);
                 counts[item.prefab.name] = count + item.amountToSpawn;
             }
             return counts;

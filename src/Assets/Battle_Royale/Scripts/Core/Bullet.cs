@@ -24,8 +24,11 @@ namespace Assets.Battle_Royale.Scripts.Core
             float travelled = 0f;
             RaycastHit hit;
 
-            for (int i = 0; i < 16 && Physics.Raycast(origin, dir, out hit, _data.maxRange - travelled, _attacker.LayersToShoot, QueryTriggerInteraction.Collide); i++)
+            for (int i = 0; i < 16; i++)
             {
+                if (!Physics.Raycast(origin, dir, out hit, _data.maxRange - travelled, _attacker.LayersToShoot, QueryTriggerInteraction.Collide))
+                    return;
+
                 travelled += hit.distance + Step;
                 origin = hit.point + dir * Step;
 
@@ -35,7 +38,7 @@ namespace Assets.Battle_Royale.Scripts.Core
                     continue;
 
                 var target = part != null ? part : hit.collider.GetComponent<IDamageable>() ?? Utils.FindTarget(-1, hit.collider) as IDamageable;
-                if (target == null && hit.collider.isTrigger || target != null && IsOwn(target))
+                if ((target == null && hit.collider.isTrigger) || (target != null && IsOwn(target)))
                     continue;
 
                 if (target != null && target.CanBeDamaged(_attacker))
