@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Battle_Royale.Scripts.Battle;
 using Assets.Battle_Royale.Scripts.Weapon;
+using Extensions;
 using UnityEngine;
 
 namespace Battle_Royale

@@ -5,6 +5,7 @@ using System.Linq;
 using Assets.Battle_Royale.Scripts.Battle;
 using Assets.Battle_Royale.Scripts.Player;
 using Assets.Battle_Royale.Scripts.UI.Battle;
+using Extensions;
 using UnityEngine;
 
 namespace Battle_Royale

@@ -1,5 +1,6 @@
 namespace Battle_Royale {
 using System;
+using Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -1,6 +1,6 @@
 using System;
 
-namespace Battle_Royale
+namespace Extensions
 {
     public static class EventHandlerEx
     {
