@@ -15,11 +15,12 @@ namespace BattleRoyale.Tests
 		static Character Self => Battle_Royale.Boot.NetGame.SelfPlayer.Character;
 
 		// Classic controls (with a Fire button), Play, battleground, Skip; the helicopter drops the player over the middle.
-		static void Land()
+		static void Land(string language = "btnEn")
 		{
 			Click("UIDaily/_bgClose");
 			Click("UIMain/btnSettings");
 			Click("btnClassic");
+			Click(language);
 			Click("UIMenuBack/btnBack");
 			Click("UIMain/btnPlay");
 			Click("_btnBattleGround");
@@ -158,7 +159,7 @@ namespace BattleRoyale.Tests
 		public void SniperZoomHeadshotKill()
 		{
 			Battle_Royale.Boot.Data.Profile.AddSlot((int)SlotType.Snipers); // bought before
-			Land();
+			Land("btnRu");
 			Loot("ItemSniper", 0f, 4f);
 			Assert.True(Shown("UISniperAim"));
 			Assert.False(Shown("UIBattle/btnFire"));
@@ -174,7 +175,7 @@ namespace BattleRoyale.Tests
 			var dummy = Dummy(20f);
 			Fire("UISniperAim/_btnFire");
 			Assert.True(dummy.IsDead);
-			Assert.Equal("You > " + dummy.Player.PlayerName + " (headshot)", Text("_killsPanel/content/FadeMessage/text").text);
+			Assert.Equal("Вы > " + dummy.Player.PlayerName + " (в голову)", Text("_killsPanel/content/FadeMessage/text").text);
 			Assert.Equal("1", Text("UIMatch/textVictims").text);
 		}
 

@@ -31,7 +31,7 @@ namespace Assets.Battle_Royale.Scripts.UI.Battle
                 messages.RemoveAt(0);
             }
 
-            string text = (killer == null || killer == victim ? "" : Name(killer)) + " > " + Name(victim) + (isHeadShot ? " (headshot)" : "");
+            string text = (killer == null || killer == victim ? "" : Name(killer)) + " > " + Name(victim) + (isHeadShot ? " " + Boot.Localization.Get("headshot") : "");
             var fadeMessage = Boot.Spawn<FadeMessage>(content);
             fadeMessage.Show(text, messageTime);
             messages.Add(fadeMessage);
