@@ -37,7 +37,7 @@ namespace Battle_Royale
         {
             if (_vehicle.HasChar && _vehicle.Character.IsMine && Boot.UIRoot != null)
             {
-                var input = Boot.UIRoot.Stick.Input;
+                var input = _vehicle.Character.IsDead ? Vector2.zero : Boot.UIRoot.Stick.Input;
                 Move(input.x, input.y, input.y, 0f);
             }
         }

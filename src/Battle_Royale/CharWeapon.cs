@@ -363,6 +363,10 @@ namespace Battle_Royale {
 			s.SetClip (0);
 			s.SetAmmo (0);
 
+			if (_character.NotBot && uiEquipment.ContainsUISlot (data.slot)) {
+				uiEquipment.GetPlayerSlot (data.slot).SetEmpty ();
+			}
+
 			if(_lastData != null)
 				StartSelectSlot (_lastData.slot, true);
 

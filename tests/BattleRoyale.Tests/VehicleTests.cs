@@ -89,6 +89,10 @@ namespace BattleRoyale.Tests
 			var stop = car.position;
 			Wait(0.5f);
 			Assert.True(Vector3.Distance(stop, car.position) < 0.1f);
+			Self.TakeDamage(null, 1000); // killed inside: the stick no longer drives
+			EngineHost.Drag(Find("UIStick"), Vector2.up, 1f);
+			Wait(1.2f);
+			Assert.True(Vector3.Distance(stop, car.position) < 0.1f, car.position.ToString());
 		}
 
 		[Fact]
@@ -133,6 +137,7 @@ namespace BattleRoyale.Tests
 			Assert.True(Vector3.Distance(door, Self.transform.position) < 0.3f, Self.transform.position + " " + door);
 			Assert.Equal(UIRoot.GameState.Battle, UI.GetGameState);
 			Assert.True(Shown(GetInButton) && !Shown("UIBattle/btnGetOut"));
+			Assert.Equal("", Find("UIEquipment/JeepMachineGun/textSlot").GetComponent<UnityEngine.UI.Text>().text);
 		}
 
 		[Fact]
