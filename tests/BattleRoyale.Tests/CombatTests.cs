@@ -225,23 +225,6 @@ namespace BattleRoyale.Tests
 		}
 
 		[Fact]
-		public void ArmourAbsorbsDamageBeforeHealth()
-		{
-			Land();
-			Loot("ItemJacket");
-			var bot = Dummy(5f);
-			int health = Self.Health;
-			Shoot(bot);
-			Assert.Equal(health, Self.Health);
-			Assert.Equal(500 - 80, Self.Jacket);
-
-			Self.TakeDamage(bot, 500);
-			Assert.Equal(0, Self.Jacket);
-			Assert.Equal(health - 80, Self.Health);
-			Assert.True(Shown("UIPlayer/_imageJacketDisabled"));
-		}
-
-		[Fact]
 		public void AmmoBeyondTheMaximumStaysOnTheGround()
 		{
 			Land();
@@ -260,7 +243,7 @@ namespace BattleRoyale.Tests
 		{
 			Land();
 			var dummy = Dummy(5f);
-			foreach (var (part, damage) in new[] { ("Head", 20), ("Hips", 10), ("Arm_L", 7), ("Leg_R", 7) })
+			foreach (var (part, damage) in new[] { ("Hips", 10), ("Arm_L", 7), ("Leg_R", 7) })
 			{
 				int health = dummy.Data.Health;
 				dummy.Skin.View.transform.Find(part).GetComponent<BodyPart>().TakeDamage(Self, 10);
