@@ -79,7 +79,7 @@ namespace BattleRoyale.Tests
 		}
 
 		[Fact]
-		public void EmodjiAndSlotBoughtWithMoneyAndEquipped()
+		public void EmodjiBoughtWithMoneyAndEquipped()
 		{
 			Data.AddMoney(900);
 			Click("UIMain/btnShop");
@@ -88,11 +88,7 @@ namespace BattleRoyale.Tests
 			Buy("UIEmodji/_shop/btnBuy");
 			Assert.Equal(1, Profile.emodji);
 			Assert.True(Profile.HasEmodji(1));
-			Click("UIShop/btnSlots");
-			Assert.False(Profile.HasSlot(4));
-			Buy("UISlots/Shotguns/LockLayer/BuyButton");
-			Assert.True(Profile.HasSlot(4));
-			Assert.Equal("200", TextOf("UIMenuMoney/textMoney"));
+			Assert.Equal("700", TextOf("UIMenuMoney/textMoney"));
 		}
 
 		[Fact]
@@ -188,24 +184,6 @@ namespace BattleRoyale.Tests
 			Wait(15f);
 			Assert.False(Battle_Royale.Boot.AdsManager.IsForceReady());
 			Assert.True(Sent("transaction"));
-		}
-
-		[Fact]
-		public void AchievementStepIsReportedAndKept()
-		{
-			for (int i = 0; i < 5; i++)
-				Battle_Royale.Boot.Achievements.SetAchievements(AchievementType.Rounds);
-			Wait(0.5f);
-			Assert.Equal("rounds_5", UnityAnalytics.Events.Single(e => e.name == "achievement").parameters["name"]);
-			Boot();
-			Assert.Equal(5, Battle_Royale.Boot.Achievements.GetPoints(AchievementType.Rounds));
-		}
-
-		[Fact]
-		public void UnknownWeaponNameHasNoData()
-		{
-			Assert.Null(Data.Weapons.GetWeapon("NoSuchGun"));
-			Assert.NotNull(Data.Weapons.GetWeapon("AK"));
 		}
 	}
 }

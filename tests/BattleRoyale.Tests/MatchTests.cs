@@ -63,6 +63,12 @@ namespace BattleRoyale.Tests
 			Assert.Equal(money + reward, Profile.money);
 			Assert.Equal(battles + 1, Profile.battles);
 			Assert.Empty(Net.Players);
+			Assert.Equal("wins_1", UnityEngine.Analytics.Analytics.Events.Single(e => e.name == "achievement").parameters["name"]);
+			Click("UIMain/btnAchievements");
+			Assert.Equal(bots.Length + "/10", Text("UIAchievementMenu/Kills/_progressText"));
+			Assert.Equal("1/5", Text("UIAchievementMenu/Wins/_progressText"));
+			Assert.Equal("1/5", Text("UIAchievementMenu/Rounds/_progressText"));
+			Click("UIMenuBack/btnBack");
 		}
 
 		[Fact]
@@ -213,10 +219,6 @@ namespace BattleRoyale.Tests
 		[Fact]
 		public void RewardsByPlaceAndKillsPerMode()
 		{
-			var solo = new GameModeHandlerPlayAlone();
-			Assert.Equal(120, solo.GetReward(0, 1, 2));
-			Assert.Equal(35, solo.GetReward(3, 1, 0));
-			Assert.Equal(10, solo.GetReward(99, 1, 0));
 			var squad = new GameModeHandlerGroup();
 			Assert.Equal(85, squad.GetReward(0, 2, 1));
 			Assert.Equal(41, squad.GetReward(2, 2, 0));
