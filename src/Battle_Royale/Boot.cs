@@ -447,6 +447,7 @@ namespace Battle_Royale
             analytics = Create<Analytics>();
             analytics.AddService(Create<UnityAnalyticsService>());
             analytics.AddService(Create<AppsFlyerAnalyticsService>());
+            analytics.AddUserProfileAnalytic(Create<AppsFlyerUserProfileAnalytics>());
 
             // Other (Delayed Initialization)
 

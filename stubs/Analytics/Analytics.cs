@@ -1,5 +1,6 @@
-// Stand-in for Unity Analytics (analytics service): records each event in Analytics.Events and writes it to the log.
+// Stand-in for Unity Analytics (analytics service): records each event in Analytics.Events, writes it to the log and appends it as a line to analytics.log in the data folder.
 using System.Collections.Generic;
+using System.IO;
 using Newtonsoft.Json;
 
 namespace UnityEngine.Analytics
@@ -13,9 +14,16 @@ namespace UnityEngine.Analytics
 		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
 			Events.Add((customEventName, eventData));
-			Debug.Log("Analytics: " + customEventName + " " + JsonConvert.SerializeObject(eventData));
+			Record("Analytics: " + customEventName + " " + JsonConvert.SerializeObject(eventData));
 		}
 
 		public static void FlushEvents() { }
+
+		// The analytics stand-ins' record: the log, and one line in <persistentDataPath>/analytics.log.
+		internal static void Record(string line)
+		{
+			Debug.Log(line);
+			File.AppendAllText(Path.Combine(Application.persistentDataPath, "analytics.log"), line + "\n");
+		}
 	}
 }

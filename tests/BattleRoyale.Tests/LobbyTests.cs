@@ -184,6 +184,7 @@ namespace BattleRoyale.Tests
 			Wait(15f);
 			Assert.False(Battle_Royale.Boot.AdsManager.IsForceReady());
 			Assert.True(Sent("transaction"));
+			Assert.Contains("AppsFlyer: user payer = True\n", File.ReadAllText(Path.Combine(DataPath, "analytics.log")));
 		}
 	}
 }
