@@ -20,6 +20,7 @@ namespace Battle_Royale
         private float zRadius;
         private readonly List<int> ready = new List<int>();
         private Localization localization;
+        private PhotonView photonView;
 
         public BattleStage Stage { get { return stage; } }
         public Helicopter Heli { get { return heli; } }
@@ -35,6 +36,7 @@ namespace Battle_Royale
             zRadius = starter.zoneRadius;
             stage = BattleStage.Wait;
             timer = starter.wait;
+            photonView = GetComponent<PhotonView>();
             Boot.SetStager(this);
         }
 
@@ -62,7 +64,7 @@ namespace Battle_Royale
 
         private void Update()
         {
-            if (!PhotonNetwork.isMasterClient)
+            if (!PhotonNetwork.isMasterClient || stage == BattleStage.End)
                 return;
 
             var starter = Boot.Starter;
@@ -77,7 +79,7 @@ namespace Battle_Royale
                     {
                         stage = BattleStage.Heli;
                         timer = starter.countdown;
-                        UpdateStage();
+                        NetStage();
                     }
                     break;
 
@@ -98,20 +100,44 @@ namespace Battle_Royale
             if (tick <= 0f)
             {
                 tick = 1f;
-                UpdateStage();
+                NetStage();
             }
         }
 
+        private void NetStage()
+        {
+            photonView.RPC("RpcStage", PhotonTargets.All, (int)stage, timer, zCenter, zRadius);
+        }
+
+        [PunRPC]
+        public void RpcStage(int netStage, float netTimer, Vector2 center, float radius)
+        {
+            if (stage == BattleStage.End)
+                return;
+
+            stage = (BattleStage)netStage;
+            timer = netTimer;
+            zCenter = center;
+            zRadius = radius;
+            UpdateStage();
+        }
+
         private void LaunchHeli()
+        {
+            var dir = Random.insideUnitCircle.normalized;
+            if (dir == Vector2.zero)
+                dir = Vector2.up;
+
+            photonView.RPC("RpcLaunchHeli", PhotonTargets.All, dir);
+        }
+
+        [PunRPC]
+        public void RpcLaunchHeli(Vector2 dir)
         {
             stage = BattleStage.Battle;
             timer = zoneDelay;
 
             var starter = Boot.Starter;
-            var dir = Random.insideUnitCircle.normalized;
-            if (dir == Vector2.zero)
-                dir = Vector2.up;
-
             var center = outlineCenter.position;
             var position = new Vector3(center.x - dir.x * heliDistance, center.y + starter.heliHeight, center.z - dir.y * heliDistance);
             float dropTime = heliDistance / starter.heliSpeed;
