@@ -51,7 +51,7 @@ namespace Battle_Royale
 
             PlayFabClientAPI.ExecuteCloudScript(new ExecuteCloudScriptRequest() {
                 FunctionName = "UpdateStatistics",
-                FunctionParameter = statisticName
+                FunctionParameter = request
             }, result => {
             }, error => {
                 if (error != null) {

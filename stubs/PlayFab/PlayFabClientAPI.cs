@@ -99,14 +99,17 @@ namespace PlayFab
 			});
 		}
 
-		// Cloud script "UpdateStatistics": the caller passes the statistic's name; the player's statistic goes up by one.
+		// Cloud script "UpdateStatistics": the caller passes an UpdatePlayerStatisticsRequest; each statistic it names goes up by its value.
 		public static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Call(resultCallback, errorCallback, (s, a) => {
 				if (request.FunctionName != "UpdateStatistics") return Fail(PlayFabErrorCode.CloudScriptNotFound, "No function named " + request.FunctionName);
-				if (!(request.FunctionParameter is string name)) return Fail(PlayFabErrorCode.InvalidParams, "The statistic's name is required");
-				a.Statistics.TryGetValue(name, out var v);
-				a.Statistics[name] = v + 1;
+				if (!(request.FunctionParameter is UpdatePlayerStatisticsRequest update)) return Fail(PlayFabErrorCode.InvalidParams, "The statistics are required");
+				foreach (var stat in update.Statistics)
+				{
+					a.Statistics.TryGetValue(stat.StatisticName, out var v);
+					a.Statistics[stat.StatisticName] = v + stat.Value;
+				}
 				Save(s);
 				return new ExecuteCloudScriptResult();
 			});

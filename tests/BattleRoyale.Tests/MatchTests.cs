@@ -69,6 +69,8 @@ namespace BattleRoyale.Tests
 			Assert.Equal("1/5", Text("UIAchievementMenu/Wins/_progressText"));
 			Assert.Equal("1/5", Text("UIAchievementMenu/Rounds/_progressText"));
 			Click("UIMenuBack/btnBack");
+			Click("UIMain/btnLeaderBoard", 1);
+			Assert.Equal(bots.Length.ToString(), Text("UILeaderboard/killsSelf/playerRate"));
 		}
 
 		[Fact]
