@@ -188,6 +188,10 @@ namespace Battle_Royale
 				}
 				_isAutoAiming = true;
 			}
+			else
+			{
+				ResetTargets();
+			}
 		}
 
 		private void UpdateSens(bool haveTarget)

@@ -132,8 +132,15 @@ namespace BattleRoyale.Tests
 			Loot("ItemPistol", 0f, 1f);
 			var dummy = Dummy(1.5f);
 			int health = dummy.Data.Health;
-			Wait(3f);
+			Wait(1f);
 			Assert.True(dummy.Data.Health < health, EngineHost.Screen());
+
+			EngineHost.Drag(Find("UIRotate"), new Vector2(190f, 0f));
+			Wait(0.5f);
+			string clip = Text("UIEquipment/Pistols/textSlot").text;
+			Wait(1.5f);
+			Assert.Equal(clip, Text("UIEquipment/Pistols/textSlot").text);
+			Assert.False(Find("UIRotate").GetComponent<UIRotate>().HaveATarget);
 		}
 
 		[Fact]
