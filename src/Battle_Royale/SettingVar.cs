@@ -1,4 +1,5 @@
 namespace Battle_Royale {
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -34,7 +35,7 @@ public class SettingVar {
     public SettingVar(string name, float value) {
         Name = name;
 
-        def = value.ToString();
+        def = value.ToString(CultureInfo.InvariantCulture);
         val = PlayerPrefs.GetString(Name, def);
     }
 
@@ -53,7 +54,7 @@ public class SettingVar {
     public float Float { get {
         float res = 0;
 
-        if(float.TryParse(val, out res)) return res;
+        if(float.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out res) || float.TryParse(val, out res)) return res;
 
         return 0;
     } }
@@ -88,7 +89,7 @@ public class SettingVar {
     }
 
     public void SetFloat(float _val) {
-        val = _val.ToString();
+        val = _val.ToString(CultureInfo.InvariantCulture);
 
         PlayerPrefs.SetString(Name, val);
         OnChanged();

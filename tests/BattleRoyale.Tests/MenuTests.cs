@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Battle_Royale;
@@ -48,7 +49,10 @@ namespace BattleRoyale.Tests
 		[Fact]
 		public void SettingsAreKeptAcrossRestart()
 		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			Click("UIMain/btnSettings");
+			Assert.Equal(0.3f, Settings.Inst.Sensitivity.Float, 3);
+			Assert.Equal(0.3f, Get<Slider>("UISettings/sliderSens").value, 3);
 			EngineHost.SetSlider(Find("UISettings/sliderSens"), 0.7f);
 			Click("UISettings/btnClassic");
 			Click("UISettings/btnLQ");
