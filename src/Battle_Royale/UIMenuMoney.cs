@@ -73,7 +73,7 @@ namespace Battle_Royale
 
                 Boot.UIRoot.MessageFreeCash.ShowMessage(reward, () =>
                 {
-                    StartCoroutine(RewardRoutine(reward, 1, 0.08f));
+                    Boot.Instance.StartCoroutine(RewardRoutine(reward, 1, 0.08f));
                 });
             },
             () =>

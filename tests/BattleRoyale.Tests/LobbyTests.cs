@@ -156,6 +156,11 @@ namespace BattleRoyale.Tests
 			Assert.Equal("50", TextOf("UIFreeCashMessage/moneyText"));
 			Click("UIFreeCashMessage/btnClose", 5f);
 			Assert.Equal("150", TextOf("UIMenuMoney/textMoney"));
+			Click("UIMenuMoney/adsButton");
+			Click("UIFreeCashMessage/btnClose");
+			Click("UIMain/btnPlay");
+			Click("_btnBattleGround", 5f);
+			Assert.Equal(200, Profile.money);
 		}
 
 		[Fact]
