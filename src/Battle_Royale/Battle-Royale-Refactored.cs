@@ -108,7 +108,7 @@ namespace Battle_Royale
 
         public void Event(string eventName, string eventParam)
         {
-            Event(eventName, new Dictionary<string, object>() { { eventName, "" } });
+            Event(eventName, new Dictionary<string, object>() { { "param", eventParam } });
         }
 
         public void Event(string eventName, Dictionary<string, object> parameters)
