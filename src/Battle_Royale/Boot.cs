@@ -286,7 +286,7 @@ namespace Battle_Royale
         {
             if (val == null)
             {
-                val = null;
+                Stager = null;
                 return;
             }
 
@@ -379,7 +379,7 @@ namespace Battle_Royale
             LayerPlayer = LayerMask.NameToLayer("Player");
             LayerMyPlayer = LayerMask.NameToLayer("MyPlayer");
             LayerVehicle = LayerMask.NameToLayer("Vehicle");
-            LayersAllButPlayer = ~(LayerPlayer);
+            LayersAllButPlayer = ~(1 << LayerPlayer);
 
             // Data & Server requests & Other Services (Need First)
 
