@@ -240,7 +240,7 @@ namespace Battle_Royale
 
         public string Get(string key, params string[] tags)
         {
-            string value = this.lang.cues[key].value;
+            string value = this.Get(key);
 
             for (int i = tags.Length - 1; i >= 0; i--)
             {
