@@ -41,6 +41,7 @@ namespace Battle_Royale
             Deactivate();
             localization = Boot.Localization;
             localization.OnLanguageChanged += InitLocalization;
+            InitLocalization();
 
             cancelButton.OnClick += (b) =>
             {
