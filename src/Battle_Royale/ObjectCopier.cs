@@ -22,7 +22,10 @@ namespace Battle_Royale
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
-                return objectType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Cast<MemberInfo>().ToList();
+                var members = new List<MemberInfo>();
+                for (var type = objectType; type != null; type = type.BaseType)
+                    members.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+                return members;
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
