@@ -108,7 +108,7 @@ namespace Battle_Royale
             var upgradeIndex = GetUpgradeVehiclesLvl(vehicle.VehicleType);
             var data = GetBrakeData(vehicle.VehicleType, upgradeIndex);
             var randValue = UnityEngine.Random.Range(1, 101);
-            bool isSuccess = randValue < data.chance;
+            bool isSuccess = randValue <= data.chance;
             Boot.UIRoot.MenuHack.StartHack(isSuccess, data.time, () =>
             {
                 Boot.UIRoot.MenuHack.gameObject.SetActive(false);

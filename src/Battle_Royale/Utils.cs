@@ -130,7 +130,7 @@ namespace Battle_Royale
                 return sec.ToString();
             }
 
-            if (sec <= 3600)
+            if (sec < 3600)
             {
                 string answer = string.Format("{0:D0}:{1:D2}",
                     t.Minutes,
