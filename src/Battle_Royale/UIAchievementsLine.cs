@@ -39,6 +39,12 @@ namespace Battle_Royale
             }
         }
 
+        private void OnDestroy()
+        {
+            if (localization != null)
+                localization.OnLanguageChanged -= InitLoclalization;
+        }
+
         private void InitLoclalization()
         {
             SetAchievementUiData(_lvl);

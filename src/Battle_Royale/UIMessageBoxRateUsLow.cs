@@ -117,6 +117,7 @@ namespace Battle_Royale
         {
             _onSend?.Invoke(_starsAmount);
 
+            localization.OnLanguageChanged -= InitLocalization;
             Destroy(gameObject);
         }
 
