@@ -30,9 +30,11 @@ namespace Battle_Royale
 
         public void SetToggle(bool val)
         {
+            bool changed = toggle.isOn != val;
             toggle.isOn = val;
             SetIndicator(val);
-            toggle.onValueChanged.Invoke(toggle.isOn);
+            if (!changed)
+                toggle.onValueChanged.Invoke(toggle.isOn);
         }
 
     }
