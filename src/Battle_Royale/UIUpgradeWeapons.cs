@@ -216,7 +216,7 @@ namespace Battle_Royale
             Boot.Analytics.ItemMovement("upgrade",
                 ItemCategory.Vehicle,
                 data.type + "/level_" + Boot.Data.Profile.slotsVehiclesUpgrade[index],
-                PurchaseType.InGameCurrency, slotUpgradeVehiclesPrices[Boot.Data.Profile.slotsVehiclesUpgrade[index] + 1],
+                PurchaseType.InGameCurrency, brakeManager.GetBrakeData(data.type, Boot.Data.Profile.slotsVehiclesUpgrade[index] + 1).price,
                 "outcome",
                 -1);
 
@@ -226,7 +226,7 @@ namespace Battle_Royale
             Boot.Analytics.ItemMovement("upgrade",
                 ItemCategory.Vehicle,
                 data.type + "/level_" + Boot.Data.Profile.slotsVehiclesUpgrade[index],
-                PurchaseType.InGameCurrency, slotUpgradeVehiclesPrices[Boot.Data.Profile.slotsVehiclesUpgrade[index]],
+                PurchaseType.InGameCurrency, brakeManager.GetBrakeData(data.type, Boot.Data.Profile.slotsVehiclesUpgrade[index]).price,
                 "income",
                 1);
 
