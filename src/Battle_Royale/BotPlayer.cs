@@ -270,7 +270,7 @@ namespace Battle_Royale
 
         private void UpdateGoToNodeState()
         {
-            if (Utils.PlaneDistCloser(_character.transform.position, _target.position,1))
+            if (_target == null || Utils.PlaneDistCloser(_character.transform.position, _target.position,1))
             {
                 SetState(BotState.GoToNode);
             }
@@ -465,7 +465,7 @@ namespace Battle_Royale
         private Quaternion LookAtTargetRot()
         {
             var dir = _target.position - _position;
-            dir.y = _position.y;
+            dir.y = 0f;
             return Quaternion.LookRotation(dir, Vector3.up);
         }
 
@@ -569,7 +569,7 @@ namespace Battle_Royale
 
         private IEnumerator WakeUp()
         {
-            while (!_agent.isOnNavMesh)
+            while (hasChar && _state == BotState.Disabled && !_agent.isOnNavMesh)
             {
                 _agent.enabled = true;
                 yield return new WaitForSeconds(1f);
@@ -579,6 +579,8 @@ namespace Battle_Royale
                     yield return new WaitForSeconds(1f);
                 }
             }
+            if (!hasChar || _state != BotState.Disabled)
+                yield break;
             SetState(BotState.GoToNode);
             StartCoroutine(WaitToEquipPermission());
         }
