@@ -52,6 +52,8 @@ namespace Battle_Royale
         protected override void OnDespawn()
         {
             StopCoroutine(autoDropCoroutine);
+            Boot.UIRoot.Battle.BtnParachute.OnClick -= BtnParachute_OnClick;
+            Boot.UIRoot.Battle.BtnParachute.OnDown -= BtnParachute_OnClick;
             launched = false;
             dropped = false;
             speed = 0f;
@@ -137,7 +139,7 @@ namespace Battle_Royale
                 if ( Vector2.Distance( new Vector2( transform.position.x, transform.position.z ), outlinePos ) < 530 )
                 {
                     this.enteredOutline = true;
-                    if (!Boot.NetGame.SelfPlayer.Character.IsZombi)
+                    if (Boot.NetGame.SelfPlayer != null && Boot.NetGame.SelfPlayer.Character != null && !Boot.NetGame.SelfPlayer.Character.IsZombi)
                     {
                         Boot.UIRoot.SetParachute();
                     }
@@ -163,6 +165,7 @@ namespace Battle_Royale
             if (!dropped)
             {
                 Boot.UIRoot.Battle.BtnParachute.OnClick -= BtnParachute_OnClick;
+                Boot.UIRoot.Battle.BtnParachute.OnDown -= BtnParachute_OnClick;
 
                 DoDrop();
             }
@@ -189,7 +192,7 @@ namespace Battle_Royale
 
             if (Boot.NetGame.SelfPlayer != null)
             {
-                if (Boot.NetGame.SelfPlayer.Character.IsZombi)
+                if (Boot.NetGame.SelfPlayer.Character != null && Boot.NetGame.SelfPlayer.Character.IsZombi)
                 {
                     return;
                 }
