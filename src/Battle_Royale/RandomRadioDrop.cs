@@ -10,18 +10,22 @@ public class RandomRadioDrop : RadioDrop {
     [SerializeField]
     ParticleSystem smoke;
 
+    bool dropped;
+
     public override int PreSpawn { get { return 3; } }
 
     protected override void OnPhotonSpawn() {
         base.OnPhotonSpawn();
 
+        dropped = false;
         smoke.Stop();
     }
 
     protected override void Update() {
+        if(dropping >= 0) dropped = true;
         base.Update();
 
-        if(dropping < 0) {
+        if(dropped && dropping < 0) {
             StartSmoke();
         }
     }

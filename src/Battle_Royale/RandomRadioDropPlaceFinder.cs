@@ -26,7 +26,7 @@ public class RandomRadioDropPlaceFinder : BaseObj {
 
 
     void Awake() {
-        _points = fixedRandoms.GetComponentsInChildren<Transform>().ToList();
+        _points = fixedRandoms.GetComponentsInChildren<Transform>().Where(a => a != fixedRandoms).ToList();
     }
 
 
@@ -52,7 +52,7 @@ public class RandomRadioDropPlaceFinder : BaseObj {
             }
         }
 
-        return _points[UnityEngine.Random.Range(0, _points.Count)].position;
+        return myCenter;
     }
 
     bool IsRightPlace(Vector3 position) {
