@@ -104,7 +104,7 @@ namespace Battle_Royale
         {
             m_Rigidbody.isKinematic = true;
 
-            wheelCollidersParent.SetActive(true);
+            wheelCollidersParent.SetActive(false);
         }
 
         private void Move()

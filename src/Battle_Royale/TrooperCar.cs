@@ -35,7 +35,7 @@ namespace Battle_Royale
 
         private void LateUpdate()
         {
-            if (Character != null)
+            if (Character != null && Character.IsMine)
             {
                 _turret.forward = Boot.CommonCamera.Forward;
                 Forward = Boot.CommonCamera.Forward;

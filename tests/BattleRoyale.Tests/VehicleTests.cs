@@ -122,6 +122,25 @@ namespace BattleRoyale.Tests
 		}
 
 		[Fact]
+		public void AnotherPlayersJeepTurretIsNotTurnedByThisCamera()
+		{
+			Click("UIDaily/_bgClose");
+			Click("UIMain/btnPlay");
+			Click("_btnBattleGround");
+			Click("UIMain/btnSkip");
+			Until(() => Battle_Royale.Boot.NetGame.OtherPlayers.Count > 0 && UI.GetGameState == UIRoot.GameState.Wait, 10f);
+			var car = Car("TrooperCar");
+			var turret = car.transform.Find("Turret");
+			var aim = turret.forward;
+			// the driver's client seats a character that is not this client's own
+			car.GetComponent<PhotonView>().RPC("RpcGetIn", PhotonTargets.All, Battle_Royale.Boot.NetGame.OtherPlayers[0].Character.GetComponent<PhotonView>().viewID);
+			EngineHost.Drag(Find("UIRotate"), new Vector2(300f, 0f));
+			Wait(0.5f);
+			Assert.False(car.LackChar);
+			Assert.True(Vector3.Dot(aim, turret.forward) > 0.99f, turret.forward.ToString());
+		}
+
+		[Fact]
 		public void GetOutPutsPlayerAtGetOutPos()
 		{
 			Land("TrooperCar");
