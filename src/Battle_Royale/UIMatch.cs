@@ -114,8 +114,9 @@ namespace Battle_Royale
         
         public void InitLocalization()
         {
-            labelTargets.text = localization.Get("labelTargets");
-            labelVictims.text = localization.Get("labelVictims");
+            bool group = Boot.GameModeHandler != null && (Boot.GameModeHandler.GameMode == GameMode.Group || Boot.GameModeHandler.GameMode == GameMode.Zombies);
+            labelTargets.text = localization.Get(group ? "labelAllies" : "labelTargets");
+            labelVictims.text = localization.Get(group ? "labelEnemies" : "labelVictims");
         }
 
         public void SetGroup(int enemies, int allies)

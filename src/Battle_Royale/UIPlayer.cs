@@ -48,6 +48,12 @@ namespace Battle_Royale
             _isRecord = false;
         }
 
+        private void OnEnable()
+        {
+            if (cdMedkits)
+                StartCoroutine("TimeProc");
+        }
+
         void OnPreview()
         {
 
