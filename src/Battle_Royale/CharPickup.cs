@@ -28,6 +28,7 @@ namespace Battle_Royale
 			character = null;
 			itemsChanged = false;
 			inited = false;
+			Boot.Get<UIEquipment>().UpdateInputEvent -= OnUpdatePikcup;
 		}
 
 		public void Init(Character _character)
@@ -68,6 +69,10 @@ namespace Battle_Royale
 							changed = true;
 							item.Data.RemoveAt(i);
 							character.Player.HandleEvent(Assets.Battle_Royale.Scripts.Battle.BattleEvent.PickupArmor);
+						}
+						else
+						{
+							i++;
 						}
 						break;
 					case ItemType.Medkit:
@@ -121,6 +126,7 @@ namespace Battle_Royale
 						throw new Exception("Unsupported Item Type " + data.type);
 				}
 			}
+			item.Data.Reverse();
 
 			if (changed)
 			{
@@ -160,7 +166,7 @@ namespace Battle_Royale
 			int cnt = 1000;
 			while (n < items.Count && --cnt > 0)
 			{
-				var item = items[n++];
+				var item = items[n];
 
 				int i = 0;
 				int icnt = 1000;
@@ -196,7 +202,9 @@ namespace Battle_Royale
 							{
 								item.Data.RemoveAt(i);
 
+								item.Data.Reverse();
 								character.NetUpdateWorldItem(item.ViewId, item.Data);
+								item.Data.Reverse();
 								character.NetPlayerDrop(new List<ItemData>
 								{
 									new ItemData {type = data.type, amount = slot.Ammo + slot.Clip, weapon = slot.weapon, name = slot.weapon}
@@ -209,15 +217,18 @@ namespace Battle_Royale
 							break;
 
 						case ItemType.Medkit:
+							i++;
 							break;
 
 						case ItemType.Jacket:
+							i++;
 							break;
 
 						default:
 							throw new Exception("Unsupported Item Type " + data.type);
 					}
 				}
+				item.Data.Reverse();
 
 				bool layed = true;
 				if(item.Data.Count > 0)
@@ -225,6 +236,7 @@ namespace Battle_Royale
 					BaseDrop.NetWorldItemDataBase(DataUtils.ItemsDataToRaw(item.Data), out layed);
 				}
 				if (layed) items.Remove(item);
+				else n++;
 			}
 		}
 	}

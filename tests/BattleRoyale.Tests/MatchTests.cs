@@ -127,6 +127,11 @@ namespace BattleRoyale.Tests
 			Land();
 			int radios = Profile.radios;
 			Assert.True(radios > 0);
+			var at = Self.transform.position;
+			MapItemSpawner.Instance.SpawnMapItem("ItemJacket", at);
+			MapItemSpawner.Instance.SpawnMapItem("ItemJacket", at);
+			Wait(0.5f);
+			Assert.Equal(1f, Find("UIPlayer/_imageJacketHealth").GetComponent<UnityEngine.UI.Image>().fillAmount);
 			Click("UIBattle/btnRadio", 0.1f);
 			Assert.Equal(radios - 1, Profile.radios);
 			var drop = UnityEngine.Object.FindObjectsOfType<RadioDrop>().Single(d => d.gameObject.activeInHierarchy && !(d is RandomRadioDrop));
@@ -135,6 +140,7 @@ namespace BattleRoyale.Tests
 			Wait(9);
 			Assert.False(chute.activeSelf);
 			Assert.InRange(drop.transform.position.y, Self.transform.position.y - 1, Self.transform.position.y + 1);
+			Assert.Equal("2", Text("UIPlayer/textMedkits")); // the drop's jacket stays: the armour is full
 		}
 
 		[Fact]
