@@ -4,8 +4,6 @@ namespace Battle_Royale
 {
     public static class DataUtils
     {
-        private static readonly List<string> weaponIds = new List<string>();
-
         public static int[] ItemsDataToRaw(this List<ItemData> data)
         {
             var raw = new int[data.Count * 3];
@@ -28,20 +26,14 @@ namespace Battle_Royale
                 var isWeapon = type == ItemType.Weapon;
                 if (isWeapon ? raw[i + 2] < 0 : raw[i + 1] <= 0)
                     continue;
-                var weapon = isWeapon ? weaponIds[raw[i + 1]] : string.Empty;
+                var weapon = isWeapon ? Boot.Data.Weapons.GetWeapon(raw[i + 1]).name : string.Empty;
                 data.Add(new ItemData { type = type, amount = raw[i + 2], weapon = weapon, name = isWeapon ? weapon : type.ToString() });
             }
         }
 
         private static int WeaponId(string weapon)
         {
-            var id = weaponIds.IndexOf(weapon);
-            if (id < 0)
-            {
-                id = weaponIds.Count;
-                weaponIds.Add(weapon);
-            }
-            return id;
+            return Boot.Data.Weapons.GetWeapon(weapon).weaponID;
         }
     }
 }

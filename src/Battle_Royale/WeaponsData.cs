@@ -39,5 +39,10 @@ namespace Battle_Royale
 		{
 			return HasWeapon(name) ? map[name] : null;
 		}
+
+		public WeaponData GetWeapon(int weaponID)
+		{
+			return weapons.Find(weapon => weapon.weaponID == weaponID);
+		}
 	}
 }
