@@ -195,10 +195,10 @@ namespace Battle_Royale {
 
 		public void HideWeapon ()
 		{
-			hiddenSlot = selectedSlot;
-			if (hiddenSlot == SlotType.Empty) {
+			if (selectedSlot == SlotType.Empty) {
 				return;
 			}
+			hiddenSlot = selectedSlot;
 			StartSelectSlot (SlotType.Empty);
 		}
 
@@ -207,6 +207,7 @@ namespace Battle_Royale {
 			if (selectedSlot == SlotType.Empty) {
 				StartSelectSlot (hiddenSlot);
 			}
+			hiddenSlot = SlotType.Empty;
 		}
 
 		public void ReselectSlot ()

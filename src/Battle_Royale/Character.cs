@@ -728,6 +728,7 @@ namespace Battle_Royale
 
             inited = false;
             inCar = false;
+            StartEmodji -= Emodji;
         }
 
         public void EnterHeli(Transform seat)

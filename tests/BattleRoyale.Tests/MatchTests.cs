@@ -144,6 +144,26 @@ namespace BattleRoyale.Tests
 		}
 
 		[Fact]
+		public void EmojiInTheNextMatchCountsOnce()
+		{
+			Click("UIDaily/_bgClose");
+			for (int match = 0; match < 2; match++)
+			{
+				Click("UIMain/btnPlay");
+				Click("_btnBattleGround");
+				Click("UIMain/btnSkip");
+				Until(() => Self != null && Self.Landed, 60);
+				if (match == 1)
+					Click("UIBattle/btnEmodji");
+				Click("UIPause/btnPause");
+				Click("UIPause/btnQuit");
+				Click("UIMessageBox/btnYes", 1);
+				Until(() => UI.GetMenuState == UIRoot.MenuState.Main && Battle_Royale.Boot.MapMenu != null, 5);
+			}
+			Assert.Equal(1, UnityEngine.Analytics.Analytics.Events.Last(e => e.name == "player_battle_finish").parameters["use_emodji"]);
+		}
+
+		[Fact]
 		public void BotsMoveSeeAndShootTillDefeat()
 		{
 			int money = Profile.money;
