@@ -507,7 +507,7 @@ namespace Battle_Royale {
 
 				shooting -= Time.deltaTime;
 				if (shooting < 0 && data.mode == WeaponMode.Melee) {
-					SetWeaponAnim ();
+					_character.Skin.SetWeapon (AnimWeapon.NoWeapon);
 				}
 
 			} else {
@@ -766,7 +766,7 @@ namespace Battle_Royale {
 			dir = dir.normalized;
 			var halfAngle = angle / 2f;
 			var halfAngleRad = Mathf.Deg2Rad * halfAngle;
-			int planes = Mathf.FloorToInt(depth / (planeStep * 2));
+			int planes = Mathf.FloorToInt(depth / planeStep);
 			List<int> targetId = new List<int>();
 
 			for (int i = 1; i <= planes; i++)

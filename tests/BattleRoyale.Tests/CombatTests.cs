@@ -160,6 +160,9 @@ namespace BattleRoyale.Tests
 			Assert.True(Shown("UIEquipment/Melees/iconSelected"));
 			Fire();
 			Assert.Equal(health - 10 - 35, dummy.Data.Health);
+			Dummy(3f); // within the knife's 3.5 m
+			Fire();
+			Assert.Equal(health - 10 - 35 - 35, dummy.Data.Health);
 		}
 
 		[Fact]
