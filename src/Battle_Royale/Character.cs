@@ -1627,7 +1627,8 @@ namespace Battle_Royale
                 weapon.ReselectSlot();
             }
             UpdateGroup();
-            photonView.RPC("RpcSetEmodjiId", PhotonTargets.AllBufferedViaServer, (int)Boot.Data.Profile.emodji);
+            if (IsMine)
+                photonView.RPC("RpcSetEmodjiId", PhotonTargets.AllBufferedViaServer, (int)Boot.Data.Profile.emodji);
         }
 
         private void ResetBody()
