@@ -344,7 +344,7 @@ namespace Battle_Royale
 
 		public void UpdateSkin(float speed, bool grounded, bool doJump)
 		{
-			if (_dead && _lastSpeed != speed)
+			if (!_dead && _lastSpeed != speed)
 			{
 				this._lastSpeed = speed;
 				SetSpeed(speed);
