@@ -8,6 +8,7 @@ namespace Battle_Royale {
 		private List<ParticleSystem> particles = new List<ParticleSystem> ();
 		private List<AudioSource> audios = new List<AudioSource> ();
 		private bool inited;
+		private Coroutine lifeTimer;
 
 		public override int PreSpawn { get { return 8; } }
 
@@ -27,7 +28,7 @@ namespace Battle_Royale {
 			}
 
 			if (lifeTime > 0) {
-				Boot.WaitTime (lifeTime, delegate {
+				lifeTimer = Boot.WaitTime (lifeTime, delegate {
 					Despawn ();
 				});
 			}
@@ -35,6 +36,10 @@ namespace Battle_Royale {
 
 		protected override void OnDespawn ()
 		{
+			if (lifeTimer != null) {
+				Boot.Instance.StopCoroutine (lifeTimer);
+				lifeTimer = null;
+			}
 			for (int i = 0; i < particles.Count; i++) {
 				particles [i].Stop (true, ParticleSystemStopBehavior.StopEmittingAndClear);
 			}
