@@ -20,10 +20,10 @@ public class NetworkingPeer
 
 public static class PhotonNetwork
 {
-	enum St { Off, Connecting, Master, Busy, Room }
+	enum State { Off, Connecting, Master, Busy, Room }
 	const int MAX_VIEW_IDS = 1000;
-	static St st;
-	static int gen, lastSubId, lastSceneSubId;
+	static State state;
+	static int generation, lastSubId, lastSceneSubId;
 	static readonly HashSet<int> manualIds = new HashSet<int>();
 	static readonly List<GameObject> instantiated = new List<GameObject>();
 
@@ -36,8 +36,8 @@ public static class PhotonNetwork
 
 	static void ResetState()
 	{
-		gen++;
-		st = St.Off;
+		generation++;
+		state = State.Off;
 		lastSubId = lastSceneSubId = 0;
 		manualIds.Clear();
 		instantiated.Clear();
@@ -47,9 +47,9 @@ public static class PhotonNetwork
 		PrefabPool = null;
 	}
 
-	public static bool connected => st >= St.Master;
-	public static bool connecting => st == St.Connecting;
-	public static bool connectedAndReady => st == St.Master || st == St.Room;
+	public static bool connected => state >= State.Master;
+	public static bool connecting => state == State.Connecting;
+	public static bool connectedAndReady => state == State.Master || state == State.Room;
 	public static bool inRoom => room != null;
 	public static bool isMasterClient => room != null;
 	public static string playerName { get => player.NickName; set => player.NickName = value; }
@@ -57,7 +57,7 @@ public static class PhotonNetwork
 	public static int GetPing() => connected ? 1 : 0;
 
 	// Helpers of the stand-in: an answer on a later frame (dropped after a reset), and a callback sent to every active object.
-	internal static void Later(Action a) { int g = gen; EngineHost.Later(() => { if (g == gen) a(); }); }
+	internal static void Later(Action a) { int g = generation; EngineHost.Later(() => { if (g == generation) a(); }); }
 
 	internal static void SendMonoMessage(string method, object arg = null)
 	{
@@ -72,26 +72,26 @@ public static class PhotonNetwork
 
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
-		if (st != St.Off) { Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while disconnected. State: " + st); return false; }
-		st = St.Connecting;
+		if (state != State.Off) { Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while disconnected. State: " + state); return false; }
+		state = State.Connecting;
 		Later(() => { SendMonoMessage("OnConnectedToPhoton"); OnMaster(); });
 		return true;
 	}
 
 	static void OnMaster()
 	{
-		st = St.Master;
+		state = State.Master;
 		SendMonoMessage("OnConnectedToMaster");
 	}
 
 	static bool Op(string what, Action done)
 	{
-		if (st != St.Master)
+		if (state != State.Master)
 		{
-			Debug.LogError(what + " failed. Client is not on Master Server or not ready. State: " + st);
+			Debug.LogError(what + " failed. Client is not on Master Server or not ready. State: " + state);
 			return false;
 		}
-		st = St.Busy;
+		state = State.Busy;
 		Later(done);
 		return true;
 	}
@@ -101,7 +101,7 @@ public static class PhotonNetwork
 
 	static void Fail(string callback, short code, string message)
 	{
-		st = St.Master;
+		state = State.Master;
 		SendMonoMessage(callback, new object[] { code, message });
 	}
 
@@ -109,15 +109,15 @@ public static class PhotonNetwork
 	{
 		room = new Room(roomName ?? Guid.NewGuid().ToString());
 		player.ID = 1;
-		st = St.Room;
+		state = State.Room;
 		SendMonoMessage("OnCreatedRoom");
 		SendMonoMessage("OnJoinedRoom");
 	}
 
 	public static bool LeaveRoom()
 	{
-		if (st != St.Room) { Debug.LogWarning("LeaveRoom() failed: not in a room. State: " + st); return false; }
-		st = St.Busy;
+		if (state != State.Room) { Debug.LogWarning("LeaveRoom() failed: not in a room. State: " + state); return false; }
+		state = State.Busy;
 		Later(() =>
 		{
 			LeftRoom();

@@ -58,10 +58,10 @@ namespace UnityEngine
 				EngineHost.Send(so, "OnEnable", null);
 				return so;
 			}
-			var b = new Build(true, false);
-			var root = b.Node(jo, null);
+			var builder = new TreeBuilder(true, false);
+			var root = builder.Node(jo, null);
 			root.m_Name = name;
-			b.Finish();
+			builder.Finish();
 			return root;
 		}
 

@@ -48,12 +48,12 @@ namespace UnityEngine.SceneManagement
 				foreach (var h in s_Names.Keys.ToArray()) s_Names.Remove(h);
 				int handle = next++;
 				s_Names[handle] = name;
-				var b = new Build(false, true);
-				foreach (JObject d in JObject.Parse(File.ReadAllText(file))["roots"] ?? new JArray()) b.Node(d, null);
-				b.Finish();
-				foreach (var root in b.Roots) { root.m_Scene = handle; EngineHost.Roots.Add(root); }
+				var builder = new TreeBuilder(false, true);
+				foreach (JObject d in JObject.Parse(File.ReadAllText(file))["roots"] ?? new JArray()) builder.Node(d, null);
+				builder.Finish();
+				foreach (var root in builder.Roots) { root.m_Scene = handle; EngineHost.Roots.Add(root); }
 				s_Active = handle;
-				foreach (var root in b.Roots) if (root.activeInHierarchy) EngineHost.Activate(root);
+				foreach (var root in builder.Roots) if (root.activeInHierarchy) EngineHost.Activate(root);
 				foreach (var h in sceneLoaded?.GetInvocationList() ?? new Delegate[0])
 					try { ((Action<Scene, LoadSceneMode>)h)(new Scene { handle = handle }, mode); } catch (Exception e) { Debug.LogException(e); }
 			}

@@ -160,7 +160,7 @@ namespace UnityEngine
 		}
 
 		// JSON field data onto an object (component, ScriptableObject, [Serializable] class or boxed struct).
-		internal static void Apply(object target, JObject data, Build ctx)
+		internal static void Apply(object target, JObject data, TreeBuilder ctx)
 		{
 			var type = target.GetType();
 			foreach (var p in data.Properties())
@@ -176,7 +176,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static object Convert(JToken tok, Type t, Build ctx, object existing = null)
+		internal static object Convert(JToken tok, Type t, TreeBuilder ctx, object existing = null)
 		{
 			try
 			{
@@ -228,7 +228,7 @@ namespace UnityEngine
 			}
 		}
 
-		static object Ref(JToken tok, Type t, Build ctx)
+		static object Ref(JToken tok, Type t, TreeBuilder ctx)
 		{
 			if (tok is JObject jo && jo["ref"] != null)
 			{
@@ -236,20 +236,20 @@ namespace UnityEngine
 				if (go == null) { Debug.LogError("Data: ref '" + jo["ref"] + "' not found"); return null; }
 				return t.IsInstanceOfType(go) ? go : go.GetComponent(t);
 			}
-			if (tok is JObject ja && ja["asset"] != null) return Resources.Load((string)ja["asset"], t);
+			if (tok is JObject assetRef && assetRef["asset"] != null) return Resources.Load((string)assetRef["asset"], t);
 			Debug.LogError("Data: " + tok.ToString(Formatting.None) + " is not a {\"ref\"} or {\"asset\"} for " + t.Name);
 			return null;
 		}
 	}
 
 	// Builds GameObject trees from object descriptions (a prefab template or a scene's roots).
-	internal sealed class Build
+	internal sealed class TreeBuilder
 	{
 		readonly bool asset, scene;
 		readonly List<(object target, JObject data)> todo = new List<(object, JObject)>();
 		internal readonly List<GameObject> Roots = new List<GameObject>();
 
-		internal Build(bool asset, bool scene) { this.asset = asset; this.scene = scene; }
+		internal TreeBuilder(bool asset, bool scene) { this.asset = asset; this.scene = scene; }
 
 		internal GameObject Find(string path)
 		{
