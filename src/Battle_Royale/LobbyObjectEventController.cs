@@ -9,7 +9,7 @@ namespace Battle_Royale
         private Animator _animator;
         private Action _callback;
 
-        public void SetMain_Person(GameObject person)
+        public void SetMainPerson(GameObject person)
         {
             _mainPerson = person;
         }

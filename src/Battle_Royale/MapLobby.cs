@@ -14,11 +14,11 @@ namespace Battle_Royale
         [SerializeField]
         private string NameIntLobbyObjectAnimator = "Lobby_choice";
 
-        private LobbyObjectEventController _lb_object;
+        private LobbyObjectEventController _lobbyObject;
 
         private int _random;
 
-        private Animator _am_skin;
+        private Animator _skinAnimator;
 
         public AudioSource SoundTrack { get { return soundTrack; } }
 
@@ -27,13 +27,13 @@ namespace Battle_Royale
 
             _random = Random.Range(0, _objects.Count);
 
-            _lb_object = _objects[_random].GetComponent<LobbyObjectEventController>();
+            _lobbyObject = _objects[_random].GetComponent<LobbyObjectEventController>();
 
             for (int i = 0; i < _objects.Count; i++)
             {
                 _objects[i].SetActive(false);
             }
-            _lb_object.gameObject.SetActive(true);
+            _lobbyObject.gameObject.SetActive(true);
 
             base.OnLoad();
             Boot.Get<UIMain>().SetMusicActive(PlayerPrefs.GetInt("MusicOn") == 0 ? true : false);
@@ -45,28 +45,28 @@ namespace Battle_Royale
 
         void InitSkin()
         {
-            if (_lb_object==null)
+            if (_lobbyObject==null)
             {
                 return;
             }
-            _am_skin = skin.Animator;
-            _am_skin.SetBool("InGame",false);
-            _am_skin.SetInteger(NameIntLobbyObjectAnimator, _random);
-            _lb_object.SetMain_Person(skin.View);
-            _lb_object.GetComponent<LobbyObjectEventController>().Init();
+            _skinAnimator = skin.Animator;
+            _skinAnimator.SetBool("InGame",false);
+            _skinAnimator.SetInteger(NameIntLobbyObjectAnimator, _random);
+            _lobbyObject.SetMainPerson(skin.View);
+            _lobbyObject.GetComponent<LobbyObjectEventController>().Init();
         }
 
         protected override void OnUnload()
         {
-            _am_skin = null;
+            _skinAnimator = null;
             _random = 0;
-            _lb_object = null;
+            _lobbyObject = null;
             base.OnUnload();
         }
 
         public void StartRandomScene(System.Action callback) {
 
-            _lb_object.LobbyAnimatorAction(callback);
+            _lobbyObject.LobbyAnimatorAction(callback);
         }
 
         public void SkipScene() {
