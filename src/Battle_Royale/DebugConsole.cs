@@ -40,9 +40,9 @@ namespace Battle_Royale
             if (!show)
                 return;
 
-            GUI.skin.label.fontSize = (int)(Screen.height / 30);
-            GUI.skin.verticalScrollbar.fixedWidth = (int)(Screen.width / 40);
-            GUI.skin.verticalScrollbarThumb.fixedWidth = (int)(Screen.width / 40);
+            GUI.skin.label.fontSize = Screen.height / 30;
+            GUI.skin.verticalScrollbar.fixedWidth = Screen.width / 40;
+            GUI.skin.verticalScrollbarThumb.fixedWidth = Screen.width / 40;
             var posY = full ? 0 : Screen.height - Screen.height / 2;
             var height = full ? Screen.height : Screen.height / 2;
 
