@@ -17,7 +17,6 @@ namespace Battle_Royale
         {
             orig = _orig;
             objName = _objName;
-            orig = _orig;
             Enlarge();
             Ready = true;
         }
