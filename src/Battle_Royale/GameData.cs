@@ -135,8 +135,8 @@ namespace Battle_Royale
             if (startPlayer.maxHealth <= 0)
                 throw new UnityException($"Start Player Health \"{startPlayer.maxHealth}\" Must Be Greater Than 0");
 
-            if (startPlayer.slots.Count != 9)
-                throw new UnityException($"Start Player Slots \"{startPlayer.slots.Count}\" Must Be Equal \"{9}\"");
+            if (startPlayer.slots.Count != (int)SlotType.MaxType)
+                throw new UnityException($"Start Player Slots \"{startPlayer.slots.Count}\" Must Be Equal \"{(int)SlotType.MaxType}\"");
 
             for (int i = 0; i < startPlayer.slots.Count; i++)
             {
