@@ -9,8 +9,7 @@ namespace Battle_Royale
 	{
 		public static T RandomElement<T>(this IList<T> source)
 		{
-			var i = source.Count;
-			if (i == 0)
+			if (source.Count == 0)
 			{
 				return default(T);
 			}
