@@ -27,7 +27,7 @@ namespace Battle_Royale
         public const string BATTLE_PERFORMANCE_EVENT = "battle_performance";
         private const string PROFILE_ID_PARAM = "profile_id";
         private const string BATTLES_PARAM = "battles";
-        private const string REGISTRATION_DATA_PARAM = "reg_date";
+        private const string REGISTRATION_DATE_PARAM = "reg_date";
         private const string PAYER_PARAM = "payer";
         private const string SCREEN_PARAM = "screen";
         private const string PRICE_PARAM = "price";
@@ -282,7 +282,7 @@ namespace Battle_Royale
         {
             var json = new Dictionary<string, object>();
             json.Add(PROFILE_ID_PARAM, Boot.PlayFabClient.PlayFabClientId);
-            json.Add(REGISTRATION_DATA_PARAM, Boot.PlayFabClient.PlayFabClientRegistrationDate.ToString());
+            json.Add(REGISTRATION_DATE_PARAM, Boot.PlayFabClient.PlayFabClientRegistrationDate.ToString());
             json.Add(PAYER_PARAM, Boot.Data.Profile.payer);
             json.Add(BATTLES_PARAM, Boot.Data.Profile.battles);
             return json;
