@@ -63,8 +63,6 @@ namespace Battle_Royale
         public void QueryPlayersStatisticsWins(int position)
         {
             _dataWins.Clear();
-            var request = new StatisticNameVersion();
-            request.StatisticName = StatisticsNameWinners;
             var leaderBoardReq = new GetLeaderboardRequest
             {
                 MaxResultsCount = maxResultCount,
@@ -80,8 +78,6 @@ namespace Battle_Royale
         public void QueryPlayersStatisticsKills(int position)
         {
             _dataKills.Clear();
-            var request = new StatisticNameVersion();
-            request.StatisticName = StatisticsNameKills;
             var leaderBoardReq = new GetLeaderboardRequest
             {
                 MaxResultsCount = maxResultCount,
