@@ -311,7 +311,7 @@ namespace Battle_Royale
             main.BtnSettings.OnClick += OnBtnSettings;
             main.BtnUpgrade.OnClick += OnBtnUpgrade;
             main.BtnBuyRadio.OnClick += (ButtonAdvanced) => { SetMenuRadio(); };
-            main.BtnLeaderBoard.OnClick += OnOnBtnLeaderboard;
+            main.BtnLeaderBoard.OnClick += OnBtnLeaderboard;
             main.BtnAchievements.OnClick += OnBtnAchievements;
             main.BtnDaily.OnClick += OnBtnDaily;
             
@@ -652,7 +652,7 @@ namespace Battle_Royale
             SetUpgradeWeapons();
         }
 
-        private void OnOnBtnLeaderboard(ButtonAdvanced btn)
+        private void OnBtnLeaderboard(ButtonAdvanced btn)
         {
             SetLeaderBoard();
         }
