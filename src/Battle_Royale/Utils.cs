@@ -132,19 +132,17 @@ namespace Battle_Royale
 
             if (sec < 3600)
             {
-                string answer = string.Format("{0:D0}:{1:D2}",
+                return string.Format("{0:D0}:{1:D2}",
                     t.Minutes,
                     t.Seconds);
-                return answer;
             }
             
            
             
-            string answer2 = string.Format("{0:D0}:{1:D2}:{2:D2}", 
+            return string.Format("{0:D0}:{1:D2}:{2:D2}", 
                 t.Hours,
                 t.Minutes, 
                 t.Seconds);
-            return answer2;
 
         }
 
