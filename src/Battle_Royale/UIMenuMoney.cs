@@ -62,7 +62,7 @@ namespace Battle_Royale
 
         private void UpdateMoney()
         {
-            textMoney.text = str.S((int)Boot.Data.Profile.money).ToString();
+            textMoney.text = str.S(Boot.Data.Profile.money).ToString();
         }
 
         private void OnRewardedAdButtonClick(ButtonAdvanced btn)
@@ -84,7 +84,7 @@ namespace Battle_Royale
         private IEnumerator RewardRoutine(int reward, int step, float timeStep)
         {
             int temp = 0;
-            int money = (int)Boot.Data.Profile.money;
+            int money = Boot.Data.Profile.money;
             while (temp < reward)
             {
                 temp += step;
