@@ -96,11 +96,11 @@ namespace Battle_Royale
                 _visibleTargets.Clear();
         }
 
-        public override void SetChar(Character _character)
+        public override void SetChar(Character character)
         {
-            base.SetChar(_character);
+            base.SetChar(character);
 
-            _agent                  = _character.GetComponent<NavMeshAgent>();
+            _agent                  = character.GetComponent<NavMeshAgent>();
             SetState(BotState.Lobby);
             _visibleTargets         = new List<ITarget>();
             _specialValues          = _config.GenerateSpecialValues();
