@@ -53,9 +53,9 @@ public class GroupIDCreatorSquad : IGroupIDCreator
         _lastID = 0;
 
         int id = 1;
-        int ii = squads;
+        int count = squads;
 
-        while (ii-- > 0)
+        while (count-- > 0)
             ids.Add(id++);
     }
 }
