@@ -133,7 +133,7 @@ namespace Battle_Royale
         {
             Transform outlineCenter = Boot.Stager.OutlineCenter;
             Vector2 outlinePos = new Vector2( outlineCenter.position.x, outlineCenter.position.z );
-            WaitForSeconds tmp = new WaitForSeconds( 1 );
+            WaitForSeconds checkInterval = new WaitForSeconds( 1 );
             while ( !this.enteredOutline )
             {
                 if ( Vector2.Distance( new Vector2( transform.position.x, transform.position.z ), outlinePos ) < 530 )
@@ -154,7 +154,7 @@ namespace Battle_Royale
                     }
                 }
                 
-                yield return tmp;
+                yield return checkInterval;
             }
         }
 
