@@ -105,14 +105,14 @@ namespace Battle_Royale
 
             for (int i = 0; i < _botWaypoints.Count; i++)
             {
-                Transform tmp = _botWaypoints[i];
+                Transform waypoint = _botWaypoints[i];
                 if (!_occupiedPoints[i])
                 {
-                    var dist = Utils.PlaneDistSquared(tmp.position, pos);
+                    var dist = Utils.PlaneDistSquared(waypoint.position, pos);
 
                     if (dist < minDist)
                     {
-                        point = tmp;
+                        point = waypoint;
                         minDist = dist;
                         pointIndex = i;
                     }
