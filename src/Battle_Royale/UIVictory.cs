@@ -95,12 +95,12 @@ namespace Battle_Royale
 
         private void BtnDouble_OnClick(ButtonAdvanced button)
         {
-            Boot.AdsManager.ShowRewarded("battle_double_reward", () =>
+            Boot.AdsManager.ShowRewarded(Analytics.AdsPlacement.BattleDoubleReward, () =>
             {
                 var btnLeaveRect = btnLeave.gameObject.GetComponent<RectTransform>();
                 
                 var bonusReward = currentReward * Boot.Data.Game.adRewardMultiplier;
-                Boot.Analytics.MoneyChanged("ads","battle","reward/battle_double_reward", bonusReward-currentReward,Boot.UIRoot.GetMenuState.ToString());
+                Boot.Analytics.MoneyChanged(Analytics.ItemChangeType.Ads,"battle","reward/battle_double_reward", bonusReward-currentReward,Boot.UIRoot.GetMenuState.ToString());
                 Boot.Data.AddMoney(bonusReward-currentReward);
                 
                 textReward.text = bonusReward.ToString();
