@@ -156,7 +156,7 @@ namespace Battle_Royale
             map = false;
         }
 
-        public void SetStateTimer(bool stste)
+        public void SetStateTimer(bool state)
         {
         }
 
