@@ -200,13 +200,13 @@ namespace Battle_Royale
 			btnJumpBig.gameObject.SetActive(showBattle && controllerVar.Int != 0);
 
 
-			bool isVehiph = false;
+			bool vehicleCanShot = false;
 			if(Boot.NetGame != null && Boot.NetGame.SelfPlayer != null && Boot.NetGame.SelfPlayer.Character != null && Boot.NetGame.SelfPlayer.Character.ActiveVehicle != null)
 			{
-				isVehiph = Boot.NetGame.SelfPlayer.Character.ActiveVehicle.CanShot;
+				vehicleCanShot = Boot.NetGame.SelfPlayer.Character.ActiveVehicle.CanShot;
 			}
 
-			bool isShowAttack = ( showBattle || isVehiph ) && controllerVar.Int == 0;
+			bool isShowAttack = ( showBattle || vehicleCanShot ) && controllerVar.Int == 0;
 			Boot.UIRoot.SniperAim.ButtonFire.gameObject.SetActive(isShowAttack);// fire for sniper
 
 			ShowReticle(showBattle);
