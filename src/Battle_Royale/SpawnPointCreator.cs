@@ -12,7 +12,6 @@ namespace Battle_Royale {
             List<MapItem> staticWeaponPickups = GameObject.Find("WeaponsPickups").GetComponentsInChildren<MapItem>().ToList();
 
             GameObject itemSpawner = gameObject;
-            itemSpawner.GetComponent<MapItemSpawner>();
             MapItemSpawnPoint[] cachedSpawnPoints = itemSpawner.GetComponentsInChildren<MapItemSpawnPoint>();
 
             for (int i = 0; i < cachedSpawnPoints.Length; i++) {
@@ -40,7 +39,6 @@ namespace Battle_Royale {
                 };
                 gObj.AddComponent<MapItemSpawnPoint>();
                 gObj.transform.SetParent(itemSpawner.transform);
-                gObj.GetComponent<MapItemSpawnPoint>();
                 gObj.AddComponent<SphereCollider>();
                 SphereCollider gObjColl = gObj.GetComponent<SphereCollider>();
                 gObjColl.radius = 50;
