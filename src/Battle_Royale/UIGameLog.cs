@@ -58,12 +58,12 @@ namespace Battle_Royale
             if (keyboard != null && keyboard.done && !done)
             {
                 done = true;
-                string tmp = keyboard.text.Trim();
-                if (tmp.Length == 0)
+                string message = keyboard.text.Trim();
+                if (message.Length == 0)
                 {
                     return;
                 }
-                Boot.NetGame.SelfPlayer.Character.SendChatMessage(tmp);
+                Boot.NetGame.SelfPlayer.Character.SendChatMessage(message);
                 inputChat.text = "";
             }
         }

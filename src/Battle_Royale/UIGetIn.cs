@@ -19,7 +19,7 @@ namespace Battle_Royale
             Deactivate();
         }
 
-        void OnInputGetIn(ButtonAdvanced tmp)
+        void OnInputGetIn(ButtonAdvanced button)
         {
             if (Boot.NetGame.SelfPlayer != null
                 && Boot.NetGame.SelfPlayer.Character != null

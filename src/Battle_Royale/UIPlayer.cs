@@ -116,10 +116,10 @@ namespace Battle_Royale
             textTimeCDMedkits.gameObject.SetActive(true);
             cdMedkits = true;
             btnMedkit.enabled = false;
-            var tmp = new WaitForSeconds(1);
+            var wait = new WaitForSeconds(1);
             while (cdMedkits)
             {
-                yield return tmp;
+                yield return wait;
                 time--;
                 if(time <= 0)
                 {
