@@ -66,7 +66,7 @@ namespace Battle_Royale
         public void Bought(IShopItem item)
         {
             profile.AddEmodji(item.GetIdentifier().id);
-            Boot.Analytics.ItemMovement("buy", item.GetIdentifier().category, item.GetItemName(), item.GetPriceType(), (int)item.GetPrice(), "income", 1);
+            Boot.Analytics.ItemMovement(Analytics.ItemChangeType.Buy, item.GetIdentifier().category, item.GetItemName(), item.GetPriceType(), (int)item.GetPrice(), Analytics.ItemMovementType.Income, 1);
             data.SetEmodji(item.GetIdentifier().id);
             OnEmodjiSelected();
         }
