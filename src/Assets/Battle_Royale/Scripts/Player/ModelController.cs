@@ -60,17 +60,17 @@ namespace Assets.Battle_Royale.Scripts.Player
                 Debug.LogError("NO head!!");
             }
 
-            AddSphereBodyPart(2, "Shoulder_L", BodyPartType.Hand, new Vector3(-14.3f, 0, 0), 10, 50, 0);
-            AddSphereBodyPart(3, "Shoulder_R", BodyPartType.Hand, new Vector3(14.3f, 0, 0), 10, 50, 0);
+            AddCapsuleBodyPart(2, "Shoulder_L", BodyPartType.Hand, new Vector3(-14.3f, 0, 0), 10, 50, 0);
+            AddCapsuleBodyPart(3, "Shoulder_R", BodyPartType.Hand, new Vector3(14.3f, 0, 0), 10, 50, 0);
 
-            AddSphereBodyPart(4, "Elbow_L", BodyPartType.Hand, new Vector3(-15.4f, 0, 0), 10, 40, 0);
-            AddSphereBodyPart(5, "Elbow_R", BodyPartType.Hand, new Vector3(15.4f, 0, 0), 10, 40, 0);
+            AddCapsuleBodyPart(4, "Elbow_L", BodyPartType.Hand, new Vector3(-15.4f, 0, 0), 10, 40, 0);
+            AddCapsuleBodyPart(5, "Elbow_R", BodyPartType.Hand, new Vector3(15.4f, 0, 0), 10, 40, 0);
 
-            AddSphereBodyPart(6, "UpperLeg_L", BodyPartType.Leg, new Vector3(13.52f, 0, 0), 13, 60, 0);
-            AddSphereBodyPart(7, "UpperLeg_R", BodyPartType.Leg, new Vector3(-13.52f, 0, 0), 13, 60, 0);
+            AddCapsuleBodyPart(6, "UpperLeg_L", BodyPartType.Leg, new Vector3(13.52f, 0, 0), 13, 60, 0);
+            AddCapsuleBodyPart(7, "UpperLeg_R", BodyPartType.Leg, new Vector3(-13.52f, 0, 0), 13, 60, 0);
 
-            AddSphereBodyPart(8, "LowerLeg_L", BodyPartType.Leg, new Vector3(20.8f, 0, 0), 13, 50, 0);
-            AddSphereBodyPart(9, "LowerLeg_R", BodyPartType.Leg, new Vector3(-20.8f, 0, 0), 13, 50, 0);
+            AddCapsuleBodyPart(8, "LowerLeg_L", BodyPartType.Leg, new Vector3(20.8f, 0, 0), 13, 50, 0);
+            AddCapsuleBodyPart(9, "LowerLeg_R", BodyPartType.Leg, new Vector3(-20.8f, 0, 0), 13, 50, 0);
         }
 
         private GameObject FindChild(Transform parent, string name)
@@ -101,24 +101,24 @@ namespace Assets.Battle_Royale.Scripts.Player
             bodyParts[i] = bodyPart;
         }
 
-        private void AddSphereBodyPart(int i, string boneName, BodyPartType type, Vector3 center, int radius, int height, int direction)
+        private void AddCapsuleBodyPart(int i, string boneName, BodyPartType type, Vector3 center, int radius, int height, int direction)
         {
-            var bodyPart = FindChild(transform, boneName);
-            if (bodyPart != null)
+            var bone = FindChild(transform, boneName);
+            if (bone != null)
             {
-                if (bodyPart.GetComponent<BodyPart>() == null)
+                if (bone.GetComponent<BodyPart>() == null)
                 {
-                    var col = bodyPart.gameObject.AddComponent<CapsuleCollider>();
+                    var col = bone.gameObject.AddComponent<CapsuleCollider>();
                     col.isTrigger = true;
                     col.center = center;
                     col.radius = radius;
                     col.height = height;
                     col.direction = direction;
-                    AddBodyPart(bodyPart, i, type);
+                    AddBodyPart(bone, i, type);
                 }
                 else
                 {
-                    bodyParts[i] = bodyPart.GetComponent<BodyPart>();
+                    bodyParts[i] = bone.GetComponent<BodyPart>();
                 }
             }
             else
