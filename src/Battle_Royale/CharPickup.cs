@@ -28,7 +28,7 @@ namespace Battle_Royale
 			character = null;
 			itemsChanged = false;
 			inited = false;
-			Boot.Get<UIEquipment>().UpdateInputEvent -= OnUpdatePikcup;
+			Boot.Get<UIEquipment>().UpdateInputEvent -= OnUpdatePickup;
 		}
 
 		public void Init(Character _character)
@@ -40,7 +40,7 @@ namespace Battle_Royale
 
 			itemsChanged = false;
 			inited = true;
-			Boot.Get<UIEquipment>().UpdateInputEvent += OnUpdatePikcup;
+			Boot.Get<UIEquipment>().UpdateInputEvent += OnUpdatePickup;
 		}
 
 		public void StepOnWorldItem(IWorldItem item)
@@ -146,7 +146,7 @@ namespace Battle_Royale
 			}
 		}
 
-		private void OnUpdatePikcup(object sender, EventArgs e)
+		private void OnUpdatePickup(object sender, EventArgs e)
 		{
 			UpdatePickup();
 		}
