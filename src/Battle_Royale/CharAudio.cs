@@ -22,7 +22,7 @@ namespace Battle_Royale
             switchSound = switchClip;
         }
 
-        public void PlaySwicthWeaponAudio()
+        public void PlaySwitchWeaponAudio()
         {
             Play(switchSound);
         }

@@ -190,7 +190,7 @@ namespace Battle_Royale {
 			_character.Skin.SetMelee (data.View.meleeAnimation);
 
 			charAudio.InitWeapon (data.View.shotSound, data.View.reloadSound, data.View.switchSound, data.View.noAmmoSound);
-			charAudio.PlaySwicthWeaponAudio ();
+			charAudio.PlaySwitchWeaponAudio ();
 		}
 
 		public void HideWeapon ()
@@ -401,7 +401,7 @@ namespace Battle_Royale {
 			_character.Skin.ChangeWeapon ();
 
 			charAudio.InitWeapon (data.View.shotSound, data.View.reloadSound, data.View.switchSound, data.View.noAmmoSound);
-			charAudio.PlaySwicthWeaponAudio ();
+			charAudio.PlaySwitchWeaponAudio ();
 
 			if (_character.IsMine) {
 				
