@@ -16,9 +16,9 @@ namespace Battle_Royale
             _battle = Boot.Get<UIBattle>();
         }
 
-        public void SetFlash(ParticleSystem falsh)
+        public void SetFlash(ParticleSystem flash)
         {
-            _flash = falsh;
+            _flash = flash;
         }
 
         public void Show()
