@@ -464,8 +464,8 @@ namespace Battle_Royale
 
                 skin.UpdateJacket(false);
 
-                photonView.RPC("RpcSetSkin", PhotonTargets.AllBufferedViaServer, (int)Boot.Data.Profile.skin);
-                photonView.RPC("RpcSetEmodjiId", PhotonTargets.AllBufferedViaServer, (int)Boot.Data.Profile.emodji);
+                photonView.RPC("RpcSetSkin", PhotonTargets.AllBufferedViaServer, Boot.Data.Profile.skin);
+                photonView.RPC("RpcSetEmodjiId", PhotonTargets.AllBufferedViaServer, Boot.Data.Profile.emodji);
 
                 if (_firstPersonCollider != null)
                 {
@@ -965,7 +965,7 @@ namespace Battle_Royale
 
             data.SetJaket(value);
 
-            var jacket = (float)data.Jacket / (float)MaxJacket;
+            var jacket = (float)data.Jacket / MaxJacket;
 
             Boot.UIRoot.Player.UpdateJacketIco(data.Jacket > 0);
 
@@ -1312,8 +1312,8 @@ namespace Battle_Royale
         private void UpdateUIEnemy()
         {
             if (IsMine) return;
-            _uiEnemy.SetHealth((float)syncHealth / (float)syncMaxHealth);
-            var jacket = (float)syncJacket / (float)syncMaxJacket;
+            _uiEnemy.SetHealth((float)syncHealth / syncMaxHealth);
+            var jacket = (float)syncJacket / syncMaxJacket;
             _uiEnemy.SetJacketHealth(jacket);
 
             if (player != null && player.Character != null)
@@ -1628,7 +1628,7 @@ namespace Battle_Royale
             }
             UpdateGroup();
             if (IsMine)
-                photonView.RPC("RpcSetEmodjiId", PhotonTargets.AllBufferedViaServer, (int)Boot.Data.Profile.emodji);
+                photonView.RPC("RpcSetEmodjiId", PhotonTargets.AllBufferedViaServer, Boot.Data.Profile.emodji);
         }
 
         private void ResetBody()
