@@ -42,7 +42,7 @@ namespace Battle_Royale
         {
             playerSlotsDictionary.Clear();
 
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < (int)SlotType.MaxType; i++)
             {
                 playerSlots[i].Init((SlotType)(i));
                 playerSlots[i].OnClick += (type) =>
@@ -65,7 +65,7 @@ namespace Battle_Royale
 
         public void UpdateLockedSlots()
         {
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < (int)SlotType.MaxType; i++)
             {
                 playerSlots[i].SetLocked(Boot.Data.Profile.LackSlot(i));
             }
@@ -84,7 +84,7 @@ namespace Battle_Royale
 
         public void HideAllPickupSlots()
         {
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < (int)SlotType.MaxType; i++)
             {
                 pickupSlots[i].gameObject.SetActive(false);
             }
