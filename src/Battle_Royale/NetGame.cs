@@ -141,7 +141,7 @@ namespace Battle_Royale
 
             state = State.Match;
             resultSent = false;
-            Boot.UIRoot.BlackHideGints();
+            Boot.UIRoot.BlackHideHints();
             players.Clear();
             otherPlayers.Clear();
             botsSpawned = 0;

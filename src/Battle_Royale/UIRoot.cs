@@ -385,7 +385,7 @@ namespace Battle_Royale
             UpdateState();
         }
 
-        public void BlackHideGints()
+        public void BlackHideHints()
         {
             black.HideHints();
         }
