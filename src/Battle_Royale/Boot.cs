@@ -312,7 +312,7 @@ namespace Battle_Royale
             else
             {
                 CommonCamera.transform.SetParent(null);
-                CommonCamera.ResetetStatic();
+                CommonCamera.ResetStatic();
             }
         }
 

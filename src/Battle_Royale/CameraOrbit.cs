@@ -44,7 +44,7 @@ namespace Battle_Royale
             transform.localPosition = Vector3.zero;
         }
 
-        public void ResetetStatic()
+        public void ResetStatic()
         {
             _static = false;
         }
