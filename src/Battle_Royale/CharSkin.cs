@@ -287,7 +287,7 @@ namespace Battle_Royale
 		public void SetBodyHorizontal(float val)
 		{
 			if (_dead) return;
-			animatorView.SetFloat(AnimHash.Body_Horivontal_f, val);
+			animatorView.SetFloat(AnimHash.Body_Horizontal_f, val);
 		}
 
 		public void SetBodyVertical(float val)
@@ -299,7 +299,7 @@ namespace Battle_Royale
 		public void SetHeadHorizontal(float val)
 		{
 			if (_dead) return;
-			animatorView.SetFloat(AnimHash.Head_Horivontal_f, val);
+			animatorView.SetFloat(AnimHash.Head_Horizontal_f, val);
 		}
 
 		public void SetHeadVertical(float val)
