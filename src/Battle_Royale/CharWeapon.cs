@@ -408,10 +408,10 @@ namespace Battle_Royale {
 				if (data.View.hasSniperAim) {
 					_sniperModeAvailable = true;
 					if(_character.IsFP)
-						Boot.UIRoot.ShowShiperAim ();
+						Boot.UIRoot.ShowSniperAim ();
 				} else {
 					_sniperModeAvailable = false;
-					Boot.UIRoot.HideShiperAim (data.name == "APC" || data.name == "Tank" || data.name == "JeepMachineGun", false);
+					Boot.UIRoot.HideSniperAim (data.name == "APC" || data.name == "Tank" || data.name == "JeepMachineGun", false);
 				}
 			}
 		}

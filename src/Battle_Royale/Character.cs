@@ -103,7 +103,7 @@ namespace Battle_Royale
              isZombi = true;
             if(IsMine)
             {
-                Boot.UIRoot.HideShiperAim(false, false);
+                Boot.UIRoot.HideSniperAim(false, false);
                 Boot.UIRoot.Equipment.Deactivate();
                 Boot.UIRoot.Battle.SetZombiMode();
                 Boot.UIRoot.Player.SetZombiMode();
@@ -259,7 +259,7 @@ namespace Battle_Royale
             if (fp) ((PlayerSelf)player).SetThirdPerson();
 
             Boot.UIRoot.Battle.SetBattle(false);
-            Boot.UIRoot.HideShiperAim(false, true);
+            Boot.UIRoot.HideSniperAim(false, true);
 
             player.HandleEvent(BattleEvent.UseEmodji, null);
 
@@ -357,7 +357,7 @@ namespace Battle_Royale
         {
             if(IsMine)
             {
-                Boot.UIRoot.HideShiperAim(false, false);
+                Boot.UIRoot.HideSniperAim(false, false);
                 Boot.UIRoot.Battle.ResetZombiMode();
             }
             _isInitedID = false;
@@ -693,7 +693,7 @@ namespace Battle_Royale
             _vehicle = null;
             if(IsMine)
             {
-                Boot.UIRoot.HideShiperAim(false, false);
+                Boot.UIRoot.HideSniperAim(false, false);
             }
             ClearCars();
             if (Skin?.parachute != null)
@@ -1147,7 +1147,7 @@ namespace Battle_Royale
                 if(IsMine)
                 {
                     Boot.NetGame.ResetSelfKills();
-                    Boot.UIRoot.HideShiperAim(false, false);
+                    Boot.UIRoot.HideSniperAim(false, false);
                     Boot.UIRoot.Equipment.Deactivate();
                     Boot.UIRoot.Battle.SetZombiMode();
                     Boot.UIRoot.Player.SetZombiMode();
@@ -1202,7 +1202,7 @@ namespace Battle_Royale
                 Skin.View.transform.localPosition = new Vector3(0f, -1.45f, 0f);
                 _firstPersonCollider?.gameObject.SetActive(false);
                 if (weapon.CurrentWeapon?.View.hasSniperAim ?? false)
-                    Boot.UIRoot.ShowShiperAim();
+                    Boot.UIRoot.ShowSniperAim();
             }
         }
 
@@ -1220,7 +1220,7 @@ namespace Battle_Royale
                 _firstPersonCollider?.gameObject.SetActive(false);
 
                 if (weapon.CurrentWeapon?.View.hasSniperAim ?? false)
-                    Boot.UIRoot.HideShiperAim(false, false);
+                    Boot.UIRoot.HideSniperAim(false, false);
             }
         }
 

@@ -440,14 +440,14 @@ namespace Battle_Royale
             UpdateState();
         }
         
-        public void ShowShiperAim()
+        public void ShowSniperAim()
         {
             _sniperAim.Activate();
             battle.SetModeSniper(true);
             Boot.NetGame.SelfPlayer.Character.HideAllSkinGraphics();
         }
 
-        public void HideShiperAim(bool isCar = false, bool isEmodji = false)
+        public void HideSniperAim(bool isCar = false, bool isEmodji = false)
         {
             if (_sniperAim.gameObject.activeSelf)
             {
