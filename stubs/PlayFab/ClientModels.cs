@@ -30,7 +30,6 @@ namespace PlayFab.ClientModels
 
 	public class StatisticUpdate { public string StatisticName; public int Value; }
 	public class UpdatePlayerStatisticsRequest { public List<StatisticUpdate> Statistics; }
-	public class StatisticNameVersion { public string StatisticName; }
 
 	public class PlayerLeaderboardEntry { public string DisplayName, PlayFabId; public int Position, StatValue; }
 	public class GetLeaderboardRequest { public string StatisticName; public int StartPosition; public int? MaxResultsCount; }
